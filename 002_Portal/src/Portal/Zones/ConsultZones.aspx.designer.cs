@@ -1,0 +1,8 @@
+public partial class Zones_ConsultZones
+{
+    protected global::System.Web.UI.WebControls.Panel MainPanel;
+    protected global::System.Web.UI.WebControls.Image ImageTitle;
+    protected global::System.Web.UI.WebControls.Label Label28;
+    protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+    protected global::DevExpress.Web.ASPxButton ButtonBack;
+}
