@@ -1,4 +1,3 @@
-using DevExpress.Utils;
 using System.Xml.Serialization;
 
 namespace time.track

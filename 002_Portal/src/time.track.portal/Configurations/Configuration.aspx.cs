@@ -4,14 +4,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using Microsoft.ApplicationBlocks.Data;
 using time.track.utils;
 
 using ClosedXML.Excel;
 using System.Web.Configuration;
 using System.Reflection;
 using log4net;
-using DevExpress.XtraReports.UI;
 using System.Collections.Generic;
 using System.Drawing;
 using TimeTrackLogic;

@@ -1,0 +1,9 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Splitter_CollapseExpand" %>
+<%@ Import Namespace="time.track.logic.Resources.Localization" %>
+<!DOCTYPE html>
+<html>
+<head><title>time.track</title></head>
+<body>
+    <h1><%= Resx.Splitter %></h1>
+</body>
+</html>

@@ -1,0 +1,19 @@
+namespace time.track.logic
+{
+    // what a caller of the library holds: the data layer, the global parameters and the core on one database
+    public class Logic
+    {
+        public DataLayer.DataLayer DbMethods { get; }
+
+        public Parameters Parameters { get; }
+
+        public Core Core { get; }
+
+        public Logic(string connectionString)
+        {
+            DbMethods = new DataLayer.DataLayer(connectionString);
+            Parameters = new Parameters(DbMethods.GetParameters());
+            Core = new Core(this);
+        }
+    }
+}

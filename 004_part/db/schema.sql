@@ -1,0 +1,143 @@
+-- time.track database (PostgreSQL 15). Ids are GUID text; times of day and durations are timestamps on 1900-01-01.
+
+create table parameters (name varchar(100) primary key, value varchar(255));
+
+create table countries (idCountries varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
+create table profiles (idProfile varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
+create table departments (idDepartments varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
+
+create table employees (
+  idEmployees varchar(36) primary key default gen_random_uuid()::varchar,
+  number int not null,
+  name varchar(200) not null,
+  idDepartments varchar(36) references departments,
+  idProfile varchar(36) references profiles,
+  idCountries varchar(36) references countries,
+  enabled boolean not null default true,
+  allowAllTasks int not null default 1,
+  allowAllZones int not null default 1,
+  differentParameters boolean not null default false,
+  differentTypeExtraHours boolean not null default false
+);
+
+create table users (
+  idUsers varchar(36) primary key default gen_random_uuid()::varchar,
+  username varchar(100) not null unique,
+  password varchar(64) not null,
+  idEmployees varchar(36) references employees,
+  language varchar(2) not null default 'PT',
+  enabled boolean not null default true
+);
+
+create table functions (idFunctions varchar(36) primary key, name varchar(200) not null);
+create table usersFunctions (idUsers varchar(36) references users, idFunctions varchar(36) references functions, primary key (idUsers, idFunctions));
+create table usersDepartments (idUsers varchar(36) references users, idDepartments varchar(36) references departments, primary key (idUsers, idDepartments));
+
+create table systemAuditTypes (idSystemAuditTypes varchar(36) primary key, name varchar(100) not null);
+create table systemAudit (
+  idSystemAudit varchar(36) primary key default gen_random_uuid()::varchar,
+  date timestamp not null default localtimestamp,
+  idSystemAuditTypes varchar(36) references systemAuditTypes,
+  textPT text, textEN text, textFR text, textES text,
+  idUsers varchar(36),
+  origin varchar(100)
+);
+create table accessLog (
+  idAccessLog varchar(36) primary key default gen_random_uuid()::varchar,
+  date timestamp not null default localtimestamp,
+  idUsers varchar(36), username varchar(100), accountId varchar(100), url varchar(500)
+);
+
+create table movimentsTypes (idMovimentsTypes varchar(36) primary key, name varchar(100) not null);
+create table reasons (idReasons varchar(36) primary key default gen_random_uuid()::varchar, code varchar(20), name varchar(100) not null);
+create table typeExtraHours (idTypeExtraHours varchar(36) primary key, name varchar(100) not null, factor numeric not null default 0, numberHours int not null default 0);
+create table workInformation (idWorkInformation varchar(36) primary key, name varchar(100) not null);
+create table exceptionTypes (idExceptionTypes varchar(36) primary key, name varchar(100) not null);
+create table devicesTypes (idDevicesTypes varchar(36) primary key, name varchar(100) not null);
+create table devices (
+  idDevices varchar(36) primary key default gen_random_uuid()::varchar,
+  name varchar(100) not null,
+  type varchar(36) references devicesTypes,
+  isAccessDevice boolean not null default false,
+  isTimeDevice boolean not null default true,
+  allMovsTimeAndAccess boolean not null default false
+);
+create table schedules (
+  idSchedules varchar(36) primary key default gen_random_uuid()::varchar,
+  name varchar(100) not null
+);
+
+-- fixed rows named by time.track.logic.Oids
+insert into systemAuditTypes (idSystemAuditTypes, name) values
+  ('ac981d1c-f776-4eda-9a88-4d4bdcb525a9', 'Action'),
+  ('36c59e2e-8031-4420-98f1-87ddc1a57511', 'Create'),
+  ('81a97220-a6a5-4e93-9d30-8eebc497bfa8', 'Read'),
+  ('dca0d5c0-bdc1-49ba-bd9a-8abc154ba243', 'Update');
+insert into movimentsTypes (idMovimentsTypes, name) values
+  ('e8691285-8421-47e9-b67b-36dc8bba6cd2', 'Entrada'),
+  ('499691c5-dd0e-4f0c-81c1-86c204488a1e', 'Saída'),
+  ('510ae038-d327-4c07-8ef9-6e18024919fe', 'Entrada de pausa'),
+  ('a2392c7a-d419-4c04-833a-7489fdb35095', 'Saída para pausa'),
+  ('8c7dc7d1-ffe4-4f51-b5d7-270d5989e1d2', 'Entrada horas extra'),
+  ('6f991b29-8827-488c-93a6-7117804c8d41', 'Saída horas extra'),
+  ('cf7983d5-935f-4c10-b746-907525b937a1', 'Acesso permitido'),
+  ('1a805cc8-990e-482c-ad66-f5e379210f74', 'Início de tarefa'),
+  ('652d3730-9139-4144-9a07-8e8894cf5849', 'Fim de tarefa');
+insert into reasons (idReasons, name) values
+  ('f9de1fc0-b234-4b10-bd8f-d35f9cc9beef', 'Falta'),
+  ('6a0abb78-43c9-4049-b021-f5ec9b0c4522', 'Falta horário fixo'),
+  ('1ae4d48b-9fd1-4fb5-a7e2-ac2cf1045782', 'Atraso');
+insert into typeExtraHours (idTypeExtraHours, name) values
+  ('0a564f9e-3df5-4233-9642-11abd7d69b9e', 'OnDayOff'),
+  ('1436eeba-a534-4064-b7e2-5f300d3096f3', 'Holidays'),
+  ('1001a35f-0c3f-468b-8d0e-778fad46756f', 'Saturdays'),
+  ('5f49ff37-b555-4349-b2ec-589105db96a2', 'Sundays'),
+  ('ea9a9e04-cb10-4381-9523-842b42b41aa7', 'UntilLimit'),
+  ('d5c2e4d0-e111-4709-a995-8883a7f8fa2a', 'AfterLimit'),
+  ('c5a17e89-1fc0-4c30-a8ab-f568f853a727', 'Night'),
+  ('0cab6df8-f7db-4bdc-abdf-fdf8b1beb16b', 'Nocturnal'),
+  ('da31182f-59ab-4144-9ba9-3152aa044fc8', 'WorkOnHolidays'),
+  ('29dbb26b-cc72-47ce-86db-d18305c9d2bc', 'ThirdExtraHour'),
+  ('d5397e44-0101-4df1-a241-9e71b9d0122f', 'SecondExtraHour'),
+  ('b107c6f1-4bb6-4eb3-aa65-aef02be4cd5e', 'Day'),
+  ('de2f6528-9377-4b1c-842e-a4d47c36ea10', 'FirstExtraHour'),
+  ('e285e404-c2e1-48ca-aa38-dbed370eb046', 'Default');
+insert into workInformation (idWorkInformation, name) values
+  ('a878aeb3-2f39-4e81-9718-33d7847dd149', 'Default'),
+  ('3387b02e-fc21-4127-87ca-29a9324c8f97', 'ExtraHours');
+insert into exceptionTypes (idExceptionTypes, name) values
+  ('9dd5ef24-38f7-4eda-bbe5-547566333e80', 'ExtraHours');
+insert into devicesTypes (idDevicesTypes, name) values
+  ('0f885543-0885-4345-9a14-6091102871c8', 'Default'),
+  ('fc6519d3-7f2f-422c-b7a9-837957aced4f', 'Suprema2'),
+  ('3d1ff7f6-1db4-4ae9-b4fc-aab950066db9', 'SupremaBioEntry'),
+  ('2b95cfea-9c58-4938-a74a-a518a7249d7b', 'SupremaBioEntryW'),
+  ('fb4b5829-18bc-4074-8c68-163d727ad09e', 'SupremaBiolite'),
+  ('43d43c9b-13d6-4296-a4bb-f0ea7cc4dc8a', 'SupremaBiostation'),
+  ('29677a55-e06f-4fb8-8208-ee0d59e9a866', 'SupremaBiostation2'),
+  ('5d2bb5bf-93ef-4ac3-815e-3c442426c522', 'SupremaDStation'),
+  ('328fb95f-bdd8-42fd-ad9b-85e819270979', 'SupremaFacestation'),
+  ('e8108e83-f1f4-4b45-99ce-32a464fe2918', 'SupremaXPass'),
+  ('264eee2b-3db4-4f1f-96dd-8742e8186f44', 'SupremaXPassSlim'),
+  ('37dcbc42-10ce-448d-8b9b-a9de542f3f3a', 'SupremaXStation');
+insert into devices (idDevices, name, type) values
+  ('a00aae15-5e46-4cea-a7c3-43ae542c360c', 'Servidor', '0f885543-0885-4345-9a14-6091102871c8');
+insert into schedules (idSchedules, name) values
+  ('5f0ba941-2748-4376-bf09-1fc35adda6e8', 'Sem horário');
+insert into profiles (idProfile, name) values
+  ('d15f299f-b6bf-4e55-8dcb-496e78303891', 'Perfil padrão');
+insert into countries (idCountries, name) values
+  ('546db608-3ab4-44ae-ab5c-9e6daf3d15e6', 'Portugal');
+insert into functions (idFunctions, name) values
+  ('08158b20-6352-4c79-bc49-ef95f54429c1', 'Portal - Zonas - Criar'),
+  ('ebc6f9eb-c299-44eb-8308-5b8e2dde3fea', 'Portal - Zonas - Alterar'),
+  ('d6ab4dbb-c340-4feb-95bd-481bb9525f7f', 'Portal - Construir escalas');
+
+-- the administrator: user admin (password admin), employee number 1, every portal function
+insert into departments (idDepartments, name) values ('640911b0-1b3b-43ff-bad4-7d531c2b5ded', 'Geral');
+insert into employees (idEmployees, number, name, idDepartments, idProfile, idCountries) values ('d8a88348-30d9-489b-a562-b6baa27a82bc', 1, 'Administrador', '640911b0-1b3b-43ff-bad4-7d531c2b5ded', 'd15f299f-b6bf-4e55-8dcb-496e78303891', '546db608-3ab4-44ae-ab5c-9e6daf3d15e6');
+insert into users (idUsers, username, password, idEmployees) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', 'admin', encode(sha256('admin'::bytea), 'hex'), 'd8a88348-30d9-489b-a562-b6baa27a82bc');
+insert into usersFunctions (idUsers, idFunctions) select 'dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', idFunctions from functions;
+insert into usersDepartments (idUsers, idDepartments) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', '640911b0-1b3b-43ff-bad4-7d531c2b5ded');
+
+insert into parameters (name, value) values ('GmtTime', 'Europe/Lisbon');

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+
+namespace TimeTrack.Tests
+{
+    // a browser for the started portal: keeps the session cookie, follows redirects and posts forms back with their hidden fields
+    public class PortalClient
+    {
+        public const string BaseUrl = "http://127.0.0.1:8080";
+        private readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(BaseUrl) };
+
+        public string LastUrl { get; private set; }
+        public string LastPage { get; private set; }
+
+        public static Data.dbHelper Db => new Data.dbHelper(Environment.GetEnvironmentVariable("TIMETRACK_DB"));
+
+        private string Read(HttpResponseMessage response)
+        {
+            LastUrl = response.RequestMessage.RequestUri.PathAndQuery;
+            LastPage = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new HttpRequestException((int)response.StatusCode + " " + LastUrl + "\n" + LastPage);
+            return LastPage;
+        }
+
+        public string Get(string url) => Read(client.GetAsync(url).Result);
+
+        // posts the form of the last page back with its hidden fields and the given values; the url is the last page's
+        public string Post(Dictionary<string, string> values)
+        {
+            var form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(LastPage, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (var v in values)
+                form[v.Key] = v.Value;
+            return Read(client.PostAsync(LastUrl, new FormUrlEncodedContent(form)).Result);
+        }
+
+        public string Login(string username = "admin", string password = "admin", string url = "/Login.aspx")
+        {
+            if (LastUrl == null || !LastUrl.StartsWith("/Login.aspx")) Get(url);
+            return Post(new Dictionary<string, string> { ["TextBoxUsername"] = username, ["TextBoxPassword"] = password, ["ButtonLogin"] = "x" });
+        }
+    }
+}
