@@ -67,6 +67,31 @@ create table schedules (
   name varchar(100) not null
 );
 
+create table costCenters (idCostCenters varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
+create table taskManagement (
+  idTaskManagement varchar(36) primary key default gen_random_uuid()::varchar,
+  code varchar(20) not null,
+  name varchar(200) not null,
+  idCostCenters varchar(36) references costCenters,
+  idEmployees varchar(36) references employees,
+  active boolean not null default true,
+  ignoreToSgm boolean not null default false,
+  createdAt timestamp not null default localtimestamp
+);
+
+create table zones (
+  idZones varchar(36) primary key default gen_random_uuid()::varchar,
+  name varchar(100) not null,
+  coordinates varchar(100) not null,
+  radius int not null,
+  idEmployees varchar(36) references employees
+);
+create table zonesTaskManagement (
+  idZones varchar(36) references zones on delete cascade,
+  idTaskManagement varchar(36) references taskManagement,
+  primary key (idZones, idTaskManagement)
+);
+
 -- fixed rows named by time.track.logic.Oids
 insert into systemAuditTypes (idSystemAuditTypes, name) values
   ('ac981d1c-f776-4eda-9a88-4d4bdcb525a9', 'Action'),

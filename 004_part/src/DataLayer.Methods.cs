@@ -8,12 +8,16 @@ namespace DataLayer
     {
         private readonly dbAuxTables dbAuxTables;
         private readonly dbEmployees dbEmployees;
+        private readonly dbTaskManagement dbTaskManagement;
+        private readonly dbZones dbZones;
 
         public DataLayer(string connectionString)
         {
             var db = new dbHelper(connectionString);
             dbAuxTables = new dbAuxTables(db);
             dbEmployees = new dbEmployees(db);
+            dbTaskManagement = new dbTaskManagement(db);
+            dbZones = new dbZones(db);
             AccountID = new NpgsqlConnectionStringBuilder(connectionString).Database ?? "";
         }
 
@@ -53,6 +57,56 @@ namespace DataLayer
         public DataTable getEmployee(string idEmployees, bool onlyEnabled)
         {
             return dbEmployees.getEmployee(idEmployees, onlyEnabled);
+        }
+
+        public DataTable GetUserEmployees(string idUsers)
+        {
+            return dbEmployees.GetUserEmployees(idUsers);
+        }
+
+        public DataTable GetDepartmentsEmployeesTree(string idUsers)
+        {
+            return dbEmployees.GetDepartmentsEmployeesTree(idUsers);
+        }
+
+        public DataTable getAllTaskManagement(string idCostCenters, bool onlyIgnoreToSgm, string idUsers, bool onlyActive, bool onlyWithoutCostCenter, bool onlyWithoutEmployee)
+        {
+            return dbTaskManagement.getAllTaskManagement(idCostCenters, onlyIgnoreToSgm, idUsers, onlyActive, onlyWithoutCostCenter, onlyWithoutEmployee);
+        }
+
+        public DataTable GetCostCenterTasksTree()
+        {
+            return dbTaskManagement.GetCostCenterTasksTree();
+        }
+
+        public DataTable GetZones(string idZones)
+        {
+            return dbZones.GetZones(idZones);
+        }
+
+        public string AddZones(string name, string coordinates, string radius, string idEmployees)
+        {
+            return dbZones.AddZones(name, coordinates, radius, idEmployees);
+        }
+
+        public int UpdateZones(string idZones, string name, string coordinates, string radius, string idEmployees)
+        {
+            return dbZones.UpdateZones(idZones, name, coordinates, radius, idEmployees);
+        }
+
+        public int AddZonesTaskManagement(string idZones, string idTaskManagement)
+        {
+            return dbZones.AddZonesTaskManagement(idZones, idTaskManagement);
+        }
+
+        public int DeleteZonesTaskManagementByZone(string idZones)
+        {
+            return dbZones.DeleteZonesTaskManagementByZone(idZones);
+        }
+
+        public DataTable GetZonesTaskManagementByZone(string idZones)
+        {
+            return dbZones.GetZonesTaskManagementByZone(idZones);
         }
     }
 }

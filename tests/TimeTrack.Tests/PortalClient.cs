@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -15,6 +16,8 @@ namespace TimeTrack.Tests
         public string LastUrl { get; private set; }
         public string LastPage { get; private set; }
 
+        public static time.track.logic.Logic Logic => new time.track.logic.Logic(Environment.GetEnvironmentVariable("TIMETRACK_DB"));
+
         public static Data.dbHelper Db => new Data.dbHelper(Environment.GetEnvironmentVariable("TIMETRACK_DB"));
 
         private string Read(HttpResponseMessage response)
@@ -29,20 +32,22 @@ namespace TimeTrack.Tests
         public string Get(string url) => Read(client.GetAsync(url).Result);
 
         // posts the form of the last page back with its hidden fields and the given values; the url is the last page's
-        public string Post(Dictionary<string, string> values)
+        // a name given twice is posted twice (check boxes)
+        public string Post(params (string name, string value)[] values)
         {
-            var form = new Dictionary<string, string>();
+            var form = new List<KeyValuePair<string, string>>();
             foreach (Match m in Regex.Matches(LastPage, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
-                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+                if (!values.Any(v => v.name == m.Groups[1].Value))
+                    form.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
             foreach (var v in values)
-                form[v.Key] = v.Value;
+                form.Add(new KeyValuePair<string, string>(v.name, v.value));
             return Read(client.PostAsync(LastUrl, new FormUrlEncodedContent(form)).Result);
         }
 
         public string Login(string username = "admin", string password = "admin", string url = "/Login.aspx")
         {
             if (LastUrl == null || !LastUrl.StartsWith("/Login.aspx")) Get(url);
-            return Post(new Dictionary<string, string> { ["TextBoxUsername"] = username, ["TextBoxPassword"] = password, ["ButtonLogin"] = "x" });
+            return Post(("TextBoxUsername", username), ("TextBoxPassword", password), ("ButtonLogin", "x"));
         }
     }
 }

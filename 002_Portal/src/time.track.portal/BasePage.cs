@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Threading;
 using System.Web;
 using System.Web.UI;
+using DevExpress.Web.ASPxTreeList;
 
 // the base of the portal's pages. What they read of the logged user lives in the session only, so that the
 // page methods, which make a page object outside the page life cycle, read the same values.
@@ -53,6 +54,42 @@ public class BasePage : Page
     {
         get { return (List<string>)Session["UserFunctions"] ?? new List<string>(); }
         set { Session["UserFunctions"] = value; }
+    }
+
+    // the employees of the user's departments
+    public DataTable loggedEmployeeEmployees
+    {
+        get { return TimeTrackLogic.Logic.DbMethods.GetUserEmployees(loggedIdUser); }
+    }
+
+    // the tasks a page works with, kept across its postbacks
+    public DataTable dtTasks
+    {
+        get { return (DataTable)Session["dtTasks"]; }
+        set { Session["dtTasks"] = value; }
+    }
+
+    // tree data (id, idParent, name): cost centres and their tasks, keyed by idTaskManagement
+    public DataTable dtCostCenterTasksTree
+    {
+        get { return TimeTrackLogic.Logic.DbMethods.GetCostCenterTasksTree(); }
+    }
+
+    // tree data (id, idParent, name): the user's departments and their employees, keyed by idEmployees
+    public DataTable dtDepartmentsEmployeesTree
+    {
+        get { return TimeTrackLogic.Logic.DbMethods.GetDepartmentsEmployeesTree(loggedIdUser); }
+    }
+
+    public void SetFocusedNode(ASPxTreeList tree, string key)
+    {
+        tree.FindNodeByKeyValue(key)?.Focus();
+    }
+
+    public void SetSelectedNode(ASPxTreeList tree, string key)
+    {
+        TreeListNode node = tree.FindNodeByKeyValue(key);
+        if (node != null) node.Selected = true;
     }
 
     public string AccountID

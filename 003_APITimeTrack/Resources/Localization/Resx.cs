@@ -20,5 +20,25 @@ namespace time.track.logic.Resources.Localization
         public static string Dashboard => ResourceManager.GetString("Dashboard", Culture);
         public static string Configurations => ResourceManager.GetString("Configurations", Culture);
         public static string Splitter => ResourceManager.GetString("Splitter", Culture);
+        public static string Coordinates => ResourceManager.GetString("Coordinates", Culture);
+        public static string CoordinatesNotValid => ResourceManager.GetString("CoordinatesNotValid", Culture);
+        public static string Name => ResourceManager.GetString("Name", Culture);
+        public static string PleaseFillOutTheFieldOfAssignmentName => ResourceManager.GetString("PleaseFillOutTheFieldOfAssignmentName", Culture);
+        public static string Radius => ResourceManager.GetString("Radius", Culture);
+        public static string Return => ResourceManager.GetString("Return", Culture);
+        public static string Save => ResourceManager.GetString("Save", Culture);
+        public static string Tasks => ResourceManager.GetString("Tasks", Culture);
+        public static string YouAreNotAllowedToAccessThisPage => ResourceManager.GetString("YouAreNotAllowedToAccessThisPage", Culture);
+        public static string Zones => ResourceManager.GetString("Zones", Culture);
+        public static string ZonesAddingError => ResourceManager.GetString("ZonesAddingError", Culture);
+        public static string ZonesAddingSuccess => ResourceManager.GetString("ZonesAddingSuccess", Culture);
+        public static string ZonesUpdatingError => ResourceManager.GetString("ZonesUpdatingError", Culture);
+        public static string ZonesUpdatingSuccess => ResourceManager.GetString("ZonesUpdatingSuccess", Culture);
+        public static string BreakType => ResourceManager.GetString("BreakType", Culture);
+        public static string ChangeZone => ResourceManager.GetString("ChangeZone", Culture);
+        public static string ChangedField => ResourceManager.GetString("ChangedField", Culture);
+        public static string Consult => ResourceManager.GetString("Consult", Culture);
+        public static string NewZone => ResourceManager.GetString("NewZone", Culture);
+        public static string ViewPage => ResourceManager.GetString("ViewPage", Culture);
     }
 }

@@ -1,0 +1,4 @@
+public partial class Zones_ListZones
+{
+    protected global::System.Web.UI.WebControls.GridView GridViewZones;
+}
