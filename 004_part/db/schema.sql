@@ -17,8 +17,10 @@ create table employees (
   allowAllTasks int not null default 1,
   allowAllZones int not null default 1,
   differentParameters boolean not null default false,
-  differentTypeExtraHours boolean not null default false
+  differentTypeExtraHours boolean not null default false,
+  idSectors varchar(36)
 );
+create table employeesParameters (idEmployees varchar(36) references employees, name varchar(100), value varchar(255), primary key (idEmployees, name));
 
 create table users (
   idUsers varchar(36) primary key default gen_random_uuid()::varchar,
@@ -90,6 +92,124 @@ create table zonesTaskManagement (
   idZones varchar(36) references zones on delete cascade,
   idTaskManagement varchar(36) references taskManagement,
   primary key (idZones, idTaskManagement)
+);
+
+create table employeesTaskManagement (idEmployees varchar(36) references employees, idTaskManagement varchar(36) references taskManagement, primary key (idEmployees, idTaskManagement));
+create table employeesZones (idEmployees varchar(36) references employees, idZones varchar(36) references zones on delete cascade, primary key (idEmployees, idZones));
+
+create table moviments (
+  idMoviments varchar(36) primary key default gen_random_uuid()::varchar,
+  date timestamp not null,
+  idEmployees varchar(36) not null references employees,
+  movimentType varchar(36) not null references movimentsTypes,
+  device varchar(36) references devices,
+  photo varchar(255),
+  idUsers varchar(36),
+  ipOrigin varchar(100),
+  workCode varchar(20) not null default '0',
+  latitude varchar(30), longitude varchar(30),
+  approved boolean not null default true,
+  checkWorkSchedule boolean not null default true,
+  checkAccess boolean not null default false,
+  active boolean not null default true,
+  insertType int not null default 0,
+  manualyClassified boolean not null default false,
+  info text,
+  sentToEticadata boolean not null default false
+);
+
+create table holidays (idHolidays varchar(36) primary key default gen_random_uuid()::varchar, date date not null, name varchar(100) not null, halfDay boolean not null default false);
+create table monthSchedules (
+  idMonthSchedules varchar(36) primary key default gen_random_uuid()::varchar,
+  day1 varchar(36) references schedules,
+  day2 varchar(36) references schedules,
+  day3 varchar(36) references schedules,
+  day4 varchar(36) references schedules,
+  day5 varchar(36) references schedules,
+  day6 varchar(36) references schedules,
+  day7 varchar(36) references schedules,
+  day8 varchar(36) references schedules,
+  day9 varchar(36) references schedules,
+  day10 varchar(36) references schedules,
+  day11 varchar(36) references schedules,
+  day12 varchar(36) references schedules,
+  day13 varchar(36) references schedules,
+  day14 varchar(36) references schedules,
+  day15 varchar(36) references schedules,
+  day16 varchar(36) references schedules,
+  day17 varchar(36) references schedules,
+  day18 varchar(36) references schedules,
+  day19 varchar(36) references schedules,
+  day20 varchar(36) references schedules,
+  day21 varchar(36) references schedules,
+  day22 varchar(36) references schedules,
+  day23 varchar(36) references schedules,
+  day24 varchar(36) references schedules,
+  day25 varchar(36) references schedules,
+  day26 varchar(36) references schedules,
+  day27 varchar(36) references schedules,
+  day28 varchar(36) references schedules,
+  day29 varchar(36) references schedules,
+  day30 varchar(36) references schedules,
+  day31 varchar(36) references schedules
+);
+create table profileMonthSchedules (idProfile varchar(36) references profiles, year int not null, month int not null, idMonthSchedules varchar(36) references monthSchedules, primary key (idProfile, year, month));
+
+-- task management by sector: employees' and machines' task movements
+create table sectors (idSectors varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
+create table usersSectors (idUsers varchar(36) references users, idSectors varchar(36) references sectors, primary key (idUsers, idSectors));
+create table taskManagementSectors (idTaskManagement varchar(36) references taskManagement, idSectors varchar(36) references sectors, primary key (idTaskManagement, idSectors));
+create table machines (idMachines varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null, idSectors varchar(36) references sectors);
+create table taskManagementEmployeesOrMachinesMovements (
+  idTaskManagementEmployeesOrMachinesMovements varchar(36) primary key default gen_random_uuid()::varchar,
+  idTaskManagement varchar(36) not null references taskManagement,
+  idEmployees varchar(36) not null references employees,
+  idMachines varchar(36) references machines,
+  idSectors varchar(36) references sectors,
+  startDate timestamp not null,
+  endDate timestamp,
+  onBreak boolean not null default false,
+  approved boolean not null default true,
+  idDevices varchar(36),
+  latitude varchar(30), longitude varchar(30)
+);
+
+-- canteen
+create table canteenMenu (idCanteenMenu varchar(36) primary key default gen_random_uuid()::varchar, date date not null, name varchar(100) not null);
+create table canteenMenuPlates (idCanteenMenuPlates varchar(36) primary key default gen_random_uuid()::varchar, idCanteenMenu varchar(36) references canteenMenu, name varchar(100) not null);
+create table canteenMenuReservations (
+  idCanteenMenuReservations varchar(36) primary key default gen_random_uuid()::varchar,
+  idCanteenMenuPlates varchar(36) references canteenMenuPlates,
+  idEmployees varchar(36) references employees,
+  date timestamp not null,
+  confirmed boolean not null default false
+);
+
+-- warning documents given to employees
+create table warningsDocuments (idWarningsDocuments varchar(36) primary key default gen_random_uuid()::varchar, name varchar(200) not null, date timestamp not null);
+create table warningsDocumentsEmployees (
+  idWarningsDocumentsEmployees varchar(36) primary key default gen_random_uuid()::varchar,
+  idWarningsDocuments varchar(36) references warningsDocuments,
+  idEmployees varchar(36) references employees,
+  readed boolean not null default false, readedDate timestamp,
+  download boolean not null default false, downloadDate timestamp
+);
+
+-- proof of life: status 0 not made, 1 made by the date, 2 made late
+create table employeesProofOfLife (
+  idEmployeesProofOfLife varchar(36) primary key default gen_random_uuid()::varchar,
+  idEmployees varchar(36) references employees,
+  dateProofOfLife timestamp not null,
+  dateNextProofOfLife timestamp not null,
+  dateRealProofOfLife timestamp,
+  status int generated always as (case when dateRealProofOfLife is null then 0 when dateRealProofOfLife <= dateProofOfLife then 1 else 2 end) stored
+);
+
+create table workResume (
+  idWorkResume varchar(36) primary key default gen_random_uuid()::varchar,
+  idEmployees varchar(36) not null references employees,
+  date timestamp not null,
+  mealAllowance numeric not null default 0
 );
 
 -- fixed rows named by time.track.logic.Oids

@@ -10,6 +10,9 @@ namespace DataLayer
         private readonly dbEmployees dbEmployees;
         private readonly dbTaskManagement dbTaskManagement;
         private readonly dbZones dbZones;
+        private readonly dbMoviments dbMoviments;
+        private readonly dbSchedules dbSchedules;
+        private readonly dbWarnings dbWarnings;
 
         public DataLayer(string connectionString)
         {
@@ -18,6 +21,9 @@ namespace DataLayer
             dbEmployees = new dbEmployees(db);
             dbTaskManagement = new dbTaskManagement(db);
             dbZones = new dbZones(db);
+            dbMoviments = new dbMoviments(db);
+            dbSchedules = new dbSchedules(db);
+            dbWarnings = new dbWarnings(db);
             AccountID = new NpgsqlConnectionStringBuilder(connectionString).Database ?? "";
         }
 

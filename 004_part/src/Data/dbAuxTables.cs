@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace Data
@@ -35,6 +36,26 @@ namespace Data
         {
             return db.Execute("insert into systemAudit (idSystemAuditTypes, textPT, textEN, textFR, textES, idUsers, origin) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
                 idSystemAuditTypes, textPT, textEN, textFR, textES, idUsers, origin);
+        }
+
+        public DataTable GetAllUsersEnable()
+        {
+            return db.Fill("select idUsers, username, idEmployees, language from users where enabled order by username");
+        }
+
+        // listIds: comma-separated reservation ids
+        public int ConfirmCanteenMenuReservations(string listIds)
+        {
+            return db.Execute("update canteenMenuReservations set confirmed = true where idCanteenMenuReservations = any(string_to_array(@p0, ','))", listIds);
+        }
+
+        // the menu's plates with their reservations in the period; option 0 all, 1 confirmed, 2 not confirmed
+        public DataTable GetCanteenMenuReservationsPlates(string idCanteenMenu, DateTime startDate, DateTime endDate, int option)
+        {
+            return db.Fill(@"select p.idCanteenMenuPlates, p.name, count(r.idCanteenMenuReservations) as reservations from canteenMenuPlates p
+                left join canteenMenuReservations r on r.idCanteenMenuPlates = p.idCanteenMenuPlates and r.date between @p1 and @p2
+                  and (@p3 = 0 or (@p3 = 1 and r.confirmed) or (@p3 = 2 and not r.confirmed))
+                where p.idCanteenMenu = @p0 group by p.idCanteenMenuPlates, p.name order by p.name", idCanteenMenu, startDate, endDate, option);
         }
 
         public int AddAccessLog(string idUsers, string username, string accountId, string url)

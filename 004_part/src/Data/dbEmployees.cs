@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace Data
@@ -28,6 +29,83 @@ namespace Data
             return db.Fill(@"select d.idDepartments as id, null as idParent, d.name from departments d join usersDepartments ud on ud.idDepartments = d.idDepartments where ud.idUsers = @p0
                 union all select e.idEmployees, e.idDepartments, e.number || ' - ' || e.name from employees e join usersDepartments ud on ud.idDepartments = e.idDepartments where ud.idUsers = @p0 and e.enabled
                 order by idParent nulls first, name", idUsers);
+        }
+
+        // the enabled employees of the user's sectors, of one sector when idSectors is given
+        public DataTable GetAllEmployeesByUserAndSector(string idUser, string idSectors)
+        {
+            return db.Fill(@"select e.* from employees e join usersSectors us on us.idSectors = e.idSectors
+                where us.idUsers = @p0 and (@p1 = '' or e.idSectors = @p1) and e.enabled order by e.number", idUser, idSectors);
+        }
+
+        public int UpdateEmployeeParameter(string idEmployees, string parameterName, string value)
+        {
+            return db.Execute("insert into employeesParameters (idEmployees, name, value) values (@p0, @p1, @p2) on conflict (idEmployees, name) do update set value = excluded.value",
+                idEmployees, parameterName, value);
+        }
+
+        private const string ProofOfLife = "select p.*, e.number, e.name from employeesProofOfLife p join employees e on e.idEmployees = p.idEmployees ";
+
+        // a proof not made yet has DateTime.MinValue as its real date
+        private static object RealDate(DateTime date) => date == DateTime.MinValue ? (object)null : date;
+
+        public int AddEmployeesProofOfLife(string idEmployees, DateTime dateProofOfLife, DateTime dateNextProofOfLife, DateTime dateRealProofOfLife)
+        {
+            return db.Execute("insert into employeesProofOfLife (idEmployees, dateProofOfLife, dateNextProofOfLife, dateRealProofOfLife) values (@p0, @p1, @p2, @p3)",
+                idEmployees, dateProofOfLife, dateNextProofOfLife, RealDate(dateRealProofOfLife));
+        }
+
+        public int UpdateEmployeesProofOfLife(string id, DateTime dateProofOfLife, DateTime dateNextProofOfLife, DateTime dateRealProofOfLife)
+        {
+            return db.Execute("update employeesProofOfLife set dateProofOfLife = @p1, dateNextProofOfLife = @p2, dateRealProofOfLife = @p3 where idEmployeesProofOfLife = @p0",
+                id, dateProofOfLife, dateNextProofOfLife, RealDate(dateRealProofOfLife));
+        }
+
+        public int DeleteEmployeesProofOfLife(string id)
+        {
+            return db.Execute("delete from employeesProofOfLife where idEmployeesProofOfLife = @p0", id);
+        }
+
+        public DataTable GetEmployeesProofOfLife(string idEmployees)
+        {
+            return db.Fill(ProofOfLife + "where p.idEmployees = @p0 order by p.dateProofOfLife", idEmployees);
+        }
+
+        public DataTable GetEmployeesProofOfLife(int status, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(ProofOfLife + "where p.status = @p0 and p.dateProofOfLife between @p1 and @p2 order by p.dateProofOfLife, e.number", status, startDate, endDate);
+        }
+
+        // the employee's (every employee's when "") proofs whose next date comes by dateNextProofOfLife
+        public DataTable GetEmployeesProofOfLifeApprochingDate(DateTime dateNextProofOfLife, string idEmployees)
+        {
+            return db.Fill(ProofOfLife + "where p.dateNextProofOfLife <= @p0 and (@p1 = '' or p.idEmployees = @p1) order by p.dateNextProofOfLife", dateNextProofOfLife, idEmployees);
+        }
+
+        public DataTable GetEmployeesProofOfLifeTotalByDay(DateTime startDate, DateTime endDate)
+        {
+            return db.Fill("select dateRealProofOfLife::date as day, count(*) as total from employeesProofOfLife where dateRealProofOfLife between @p0 and @p1 group by 1 order by 1", startDate, endDate);
+        }
+
+        public DataTable GetEmployeesProofOfLifeByYear()
+        {
+            return db.Fill("select extract(year from dateProofOfLife)::int as year, count(*) as total, count(dateRealProofOfLife) as made from employeesProofOfLife group by 1 order by 1");
+        }
+
+        public DataTable GetProofOfLifeReportStatistics(DateTime startDate, DateTime endDate)
+        {
+            return db.Fill("select status, count(*) as total from employeesProofOfLife where dateProofOfLife between @p0 and @p1 group by status order by status", startDate, endDate);
+        }
+
+        public DataTable GetProofOfLifeReport(DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(ProofOfLife + "where p.dateProofOfLife between @p0 and @p1 order by e.number, p.dateProofOfLife", startDate, endDate);
+        }
+
+        public DataTable GetProofOfLifeReportEmployees(DateTime startDate, DateTime endDate, int status)
+        {
+            return db.Fill("select distinct e.idEmployees, e.number, e.name from employeesProofOfLife p join employees e on e.idEmployees = p.idEmployees where p.dateProofOfLife between @p0 and @p1 and p.status = @p2 order by e.number",
+                startDate, endDate, status);
         }
     }
 }
