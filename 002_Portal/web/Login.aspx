@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Login" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title>time.track</title></head>
+<head runat="server"><meta charset="utf-8" /><title>time.track</title></head>
 <body>
     <form id="form1" runat="server">
         <h1><asp:Label ID="LabelTitle" runat="server" /></h1>

@@ -66,8 +66,31 @@ create table devices (
 );
 create table schedules (
   idSchedules varchar(36) primary key default gen_random_uuid()::varchar,
-  name varchar(100) not null
+  name varchar(100) not null,
+  code varchar(20), abbreviation varchar(10), color varchar(50), textColor varchar(50),
+  minWorkHours timestamp not null default '1900-01-01',
+  entryHour timestamp not null default '1900-01-01', exitHour timestamp not null default '1900-01-01',
+  startEntryHour timestamp not null default '1900-01-01', stopEntryHour timestamp not null default '1900-01-01', startExitHour timestamp not null default '1900-01-01', stopExitHour timestamp not null default '1900-01-01',
+  hourToChangeDay timestamp not null default '1900-01-01', startPreviousDay boolean not null default false,
+  isento boolean not null default false, isentoBreakTime timestamp not null default '1900-01-01', ignoreBreakHours boolean not null default false,
+  minEmpQuant int not null default 0, maxEmpQuant int not null default 0,
+  weekSchedule boolean not null default false, minWeekWorkHours timestamp not null default '1900-01-01', toleranceWeekIsento timestamp not null default '1900-01-01',
+  monthIsento boolean not null default false, minMonthWorkHours timestamp not null default '1900-01-01', toleranceMonthIsento timestamp not null default '1900-01-01',
+  fixed1 boolean not null default false, fixedStart1 timestamp not null default '1900-01-01', fixedStop1 timestamp not null default '1900-01-01',
+  fixed2 boolean not null default false, fixedStart2 timestamp not null default '1900-01-01', fixedStop2 timestamp not null default '1900-01-01',
+  notDiscount timestamp not null default '1900-01-01',
+  availableToAllDepartments boolean not null default true, enabled boolean not null default true,
+  restWeek boolean not null default false, restRequired boolean not null default false, countAsNightHours boolean not null default false
 );
+create table schedulesBreaks (
+  idSchedulesBreaks varchar(36) primary key default gen_random_uuid()::varchar,
+  idSchedules varchar(36) not null references schedules on delete cascade,
+  breakType varchar(50),
+  duration timestamp not null default '1900-01-01', exitHour timestamp not null default '1900-01-01', entryHour timestamp not null default '1900-01-01',
+  startEntryHour timestamp not null default '1900-01-01', stopEntryHour timestamp not null default '1900-01-01', startExitHour timestamp not null default '1900-01-01', stopExitHour timestamp not null default '1900-01-01',
+  countToRemoveLunchHour boolean not null default false, proccessTimeAndMovs boolean not null default false
+);
+create table schedulesDepartments (idSchedules varchar(36) references schedules on delete cascade, idDepartments varchar(36) references departments, primary key (idSchedules, idDepartments));
 
 create table costCenters (idCostCenters varchar(36) primary key default gen_random_uuid()::varchar, name varchar(100) not null);
 create table taskManagement (

@@ -1,5 +1,6 @@
 using Data;
 using Npgsql;
+using System;
 using System.Data;
 
 namespace DataLayer
@@ -113,6 +114,77 @@ namespace DataLayer
         public DataTable GetZonesTaskManagementByZone(string idZones)
         {
             return dbZones.GetZonesTaskManagementByZone(idZones);
+        }
+
+        public int getMovimentsCount()
+        {
+            return dbMoviments.getMovimentsCount();
+        }
+
+        public DataTable GetLastEmployeeMovimentsFrominterval(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbMoviments.GetLastEmployeeMovimentsFrominterval(idEmployees, startDate, endDate);
+        }
+
+        public DataTable GetMoviment(string idEmployees, DateTime date)
+        {
+            return dbMoviments.GetMoviment(idEmployees, date);
+        }
+
+        public string addMoviment(DateTime date, string idEmployees, string movimentType, string device, string photo, string idUsers, string ipOrigin, string workCode,
+            string latitude, string longitude, bool approved, bool checkWorkSchedule, bool checkAccess, bool active, int insertType, bool manualyClassified, string info)
+        {
+            return dbMoviments.addMoviment(date, idEmployees, movimentType, device, photo, idUsers, ipOrigin, workCode, latitude, longitude, approved, checkWorkSchedule, checkAccess, active, insertType, manualyClassified, info);
+        }
+
+        public DataTable GetEmployeesParameters(string idEmployees)
+        {
+            return dbEmployees.GetEmployeesParameters(idEmployees);
+        }
+
+        public DataTable GetEmployeesZones(string idEmployees)
+        {
+            return dbEmployees.GetEmployeesZones(idEmployees);
+        }
+
+        public DataTable GetEmployeesTaskManagement(string idEmployees)
+        {
+            return dbEmployees.GetEmployeesTaskManagement(idEmployees);
+        }
+
+        public DataTable GetSchedules(string idSchedules)
+        {
+            return dbSchedules.GetSchedules(idSchedules);
+        }
+
+        public DataTable GetSchedulesBreaks(string idSchedules)
+        {
+            return dbSchedules.GetSchedulesBreaks(idSchedules);
+        }
+
+        public DataTable GetEmployeeScheduleByDate(string idEmployees, DateTime date)
+        {
+            return dbSchedules.GetEmployeeScheduleByDate(idEmployees, date);
+        }
+
+        public DataTable GetHolidays(DateTime startDate, DateTime endDate)
+        {
+            return dbSchedules.GetHolidays(startDate, endDate);
+        }
+
+        public DataTable GetTaskManagementByCode(string code)
+        {
+            return dbTaskManagement.GetTaskManagementByCode(code);
+        }
+
+        public int AddTaskManagementEmployeesOrMachinesMovements(string idTaskManagement, string idEmployees, string idMachines, DateTime startDate, string idDevices, string latitude, string longitude, bool approved)
+        {
+            return dbTaskManagement.AddTaskManagementEmployeesOrMachinesMovements(idTaskManagement, idEmployees, idMachines, startDate, idDevices, latitude, longitude, approved);
+        }
+
+        public int CloseTaskManagementEmployeesOrMachinesMovements(string idTaskManagementEmployeesOrMachinesMovements, DateTime endDate)
+        {
+            return dbTaskManagement.CloseTaskManagementEmployeesOrMachinesMovements(idTaskManagementEmployeesOrMachinesMovements, endDate);
         }
     }
 }

@@ -12,6 +12,45 @@ namespace DevExpress.Web
 
     public class ASPxButton : Button { }
 
+    public class ASPxCheckBox : CheckBox { }
+
+    public class ListEditItem
+    {
+        public ListEditItem(string text, object value)
+        {
+            Text = text;
+            Value = value;
+        }
+
+        public string Text { get; }
+
+        public object Value { get; }
+    }
+
+    // a drop-down list of items, bound to a data source by TextField and ValueField
+    public class ASPxComboBox : DropDownList
+    {
+        public string TextField
+        {
+            get { return DataTextField; }
+            set { DataTextField = value; }
+        }
+
+        public string ValueField
+        {
+            get { return DataValueField; }
+            set { DataValueField = value; }
+        }
+
+        public new ListEditItem SelectedItem => base.SelectedItem == null ? null : new ListEditItem(base.SelectedItem.Text, base.SelectedItem.Value);
+
+        public object Value
+        {
+            get { return SelectedItem?.Value; }
+            set { SelectedValue = Convert.ToString(value, CultureInfo.InvariantCulture); }
+        }
+    }
+
     // a number editor: Value is the number in Text (invariant culture), or null when Text is not a number
     public class ASPxSpinEdit : TextBox
     {

@@ -44,6 +44,13 @@ namespace TimeTrack.Tests
             return Read(client.PostAsync(LastUrl, new FormUrlEncodedContent(form)).Result);
         }
 
+        // a page method: the answer's "d"
+        public string CallPageMethod(string url, string json)
+        {
+            string answer = Read(client.PostAsync(url, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result);
+            return Regex.Match(answer, "\"d\":\"([^\"]*)\"").Groups[1].Value;
+        }
+
         public string Login(string username = "admin", string password = "admin", string url = "/Login.aspx")
         {
             if (LastUrl == null || !LastUrl.StartsWith("/Login.aspx")) Get(url);

@@ -3,6 +3,7 @@
 <asp:Content ContentPlaceHolderID="MainContent" runat="server">
     <h1><%= Resx.Dashboard %></h1>
     <ul>
+        <li><a href="../Employees/AddEmployeeMoviment.aspx"><%= Resx.AddMovementPanel %></a></li>
         <li><a href="../Zones/ListZones.aspx"><%= Resx.Zones %></a></li>
         <li><a href="../Configurations/Configuration.aspx"><%= Resx.Configurations %></a></li>
         <li><a href="../Zones/Splitter_CollapseExpand.aspx"><%= Resx.Splitter %></a></li>

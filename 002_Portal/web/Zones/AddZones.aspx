@@ -17,7 +17,7 @@
                         </dx:ASPxTreeList>
                     </DropDownWindowTemplate>
                 </dx:ASPxDropDownEdit></div>
-            <div><dx:ASPxLabel ID="ASPxLabel6" runat="server" Text="Respons&#225;vel:" />
+            <div><dx:ASPxLabel ID="ASPxLabel6" runat="server" Text="Responsável:" />
                 <dx:ASPxDropDownEdit ID="ddNodesEmployees" runat="server">
                     <DropDownWindowTemplate>
                         <dx:ASPxTreeList ID="TreeDepsEmployees" runat="server" KeyFieldName="id" ParentFieldName="idParent">

@@ -40,5 +40,22 @@ namespace time.track.logic.Resources.Localization
         public static string Consult => ResourceManager.GetString("Consult", Culture);
         public static string NewZone => ResourceManager.GetString("NewZone", Culture);
         public static string ViewPage => ResourceManager.GetString("ViewPage", Culture);
+        public static string ActualPosition => ResourceManager.GetString("ActualPosition", Culture);
+        public static string AlreadyHaveAMovementWithinTheGracePeriod => ResourceManager.GetString("AlreadyHaveAMovementWithinTheGracePeriod", Culture);
+        public static string EntryBreak => ResourceManager.GetString("EntryBreak", Culture);
+        public static string EntryWork => ResourceManager.GetString("EntryWork", Culture);
+        public static string ErrorAddingMovement => ResourceManager.GetString("ErrorAddingMovement", Culture);
+        public static string ExitToPause => ResourceManager.GetString("ExitToPause", Culture);
+        public static string ExitWork => ResourceManager.GetString("ExitWork", Culture);
+        public static string NeedToBeInZoneForMovimentsBeAccepted => ResourceManager.GetString("NeedToBeInZoneForMovimentsBeAccepted", Culture);
+        public static string NotAllowPortalMovement => ResourceManager.GetString("NotAllowPortalMovement", Culture);
+        public static string Refresh => ResourceManager.GetString("Refresh", Culture);
+        public static string SendPosition => ResourceManager.GetString("SendPosition", Culture);
+        public static string SuccessfullyAddedMovement => ResourceManager.GetString("SuccessfullyAddedMovement", Culture);
+        public static string TaskCode => ResourceManager.GetString("TaskCode", Culture);
+        public static string TaskNotInZone => ResourceManager.GetString("TaskNotInZone", Culture);
+        public static string ThisLicenseHasReachedTheLimitOfAllowedMovesCanNotAddMore => ResourceManager.GetString("ThisLicenseHasReachedTheLimitOfAllowedMovesCanNotAddMore", Culture);
+        public static string Time => ResourceManager.GetString("Time", Culture);
+        public static string AddMovementPanel => ResourceManager.GetString("AddMovementPanel", Culture);
     }
 }

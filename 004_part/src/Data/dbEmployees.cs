@@ -107,5 +107,21 @@ namespace Data
             return db.Fill("select distinct e.idEmployees, e.number, e.name from employeesProofOfLife p join employees e on e.idEmployees = p.idEmployees where p.dateProofOfLife between @p0 and @p1 and p.status = @p2 order by e.number",
                 startDate, endDate, status);
         }
+
+        public DataTable GetEmployeesParameters(string idEmployees)
+        {
+            return db.Fill("select name, value from employeesParameters where idEmployees = @p0", idEmployees);
+        }
+
+        public DataTable GetEmployeesZones(string idEmployees)
+        {
+            return db.Fill("select z.* from employeesZones ez join zones z on z.idZones = ez.idZones where ez.idEmployees = @p0 order by z.name", idEmployees);
+        }
+
+        public DataTable GetEmployeesTaskManagement(string idEmployees)
+        {
+            return db.Fill(@"select t.*, t.code || ' - ' || t.name as codeName from employeesTaskManagement et join taskManagement t on t.idTaskManagement = et.idTaskManagement
+                where et.idEmployees = @p0 and t.active order by t.code", idEmployees);
+        }
     }
 }

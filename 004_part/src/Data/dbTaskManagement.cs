@@ -128,5 +128,23 @@ namespace Data
                 from taskManagementEmployeesOrMachinesMovements m join employees e on e.idEmployees = m.idEmployees
                 where m.idTaskManagement = @p0 and m.endDate is not null group by e.idEmployees, e.number, e.name order by e.number", idTaskManagement);
         }
+
+        public DataTable GetTaskManagementByCode(string code)
+        {
+            return db.Fill("select * from taskManagement where code = @p0", code);
+        }
+
+        // the task starts for the employee (on the machine, when idMachines is not ""), in the employee's sector
+        public int AddTaskManagementEmployeesOrMachinesMovements(string idTaskManagement, string idEmployees, string idMachines, DateTime startDate, string idDevices, string latitude, string longitude, bool approved)
+        {
+            return db.Execute(@"insert into taskManagementEmployeesOrMachinesMovements (idTaskManagement, idEmployees, idMachines, idSectors, startDate, idDevices, latitude, longitude, approved)
+                select @p0, @p1, nullif(@p2, ''), idSectors, @p3, @p4, @p5, @p6, @p7 from employees where idEmployees = @p1",
+                idTaskManagement, idEmployees, idMachines, startDate, idDevices, latitude, longitude, approved);
+        }
+
+        public int CloseTaskManagementEmployeesOrMachinesMovements(string idTaskManagementEmployeesOrMachinesMovements, DateTime endDate)
+        {
+            return db.Execute("update taskManagementEmployeesOrMachinesMovements set endDate = @p1 where idTaskManagementEmployeesOrMachinesMovements = @p0", idTaskManagementEmployeesOrMachinesMovements, endDate);
+        }
     }
 }

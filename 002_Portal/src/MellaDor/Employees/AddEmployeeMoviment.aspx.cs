@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web.UI;
-using time.track_portal.Properties;
 using System.Web.Services;
 using time.track.logic;
 using DevExpress.Web;

@@ -7,7 +7,15 @@ namespace time.track.logic
     // the global parameters: each row (name, value) of the parameters table sets the property of that name
     public class Parameters
     {
+        // the time zone id of the movements' clock
         public string GmtTime { get; set; }
+
+        // seconds around a movement in which another one is refused
+        public int TimeBetweenMovs { get; set; }
+
+        public bool NeedToBeInZoneForMovimentsBeAccepted { get; set; }
+
+        public bool RequiredApprovalMovementsOutsideSchedule { get; set; }
 
         public Parameters(DataTable parameters)
         {
@@ -17,6 +25,12 @@ namespace time.track.logic
                 if (property != null && property.CanWrite)
                     property.SetValue(this, ConvertValue(row["value"].ToString(), property.PropertyType));
             }
+        }
+
+        // the value of a parameter row (name, value), global or an employee's, as a flag: "1" or "true"
+        public bool ConvertToBolean(DataRow row)
+        {
+            return (bool)ConvertValue(row["value"].ToString(), typeof(bool));
         }
 
         private static object ConvertValue(string value, Type type)
