@@ -30,6 +30,7 @@ build() {
 portal_start() {
   run=$(mktemp -d)
   mkdir -p "$run"/{body,fastcgi,proxy,uwsgi,scgi}
+  chmod 755 "$run"; chmod 777 "$run"/{body,fastcgi,proxy,uwsgi,scgi}   # nginx workers write request bodies there
   cat > "$run/nginx.conf" <<CONF
 daemon off; worker_processes 1; pid $run/nginx.pid; error_log $run/nginx-error.log;
 events { worker_connections 64; }

@@ -1,6 +1,7 @@
 using Data;
 using Npgsql;
 using System;
+using System.Collections.Generic;
 using System.Data;
 
 namespace DataLayer
@@ -185,6 +186,42 @@ namespace DataLayer
         public int CloseTaskManagementEmployeesOrMachinesMovements(string idTaskManagementEmployeesOrMachinesMovements, DateTime endDate)
         {
             return dbTaskManagement.CloseTaskManagementEmployeesOrMachinesMovements(idTaskManagementEmployeesOrMachinesMovements, endDate);
+        }
+
+        public string addSchedules(string name, DateTime minWorkHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isento, string color, int minEmpQuant, int maxEmpQuant, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscount, bool availableToAllDepartments, bool enabled, bool restWeek, bool restRequired, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
+        {
+            return dbSchedules.addSchedules(name, minWorkHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isento, color, minEmpQuant, maxEmpQuant, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscount, availableToAllDepartments, enabled, restWeek, restRequired, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours);
+        }
+
+        public int UpdateSchedules(string idSchedules, string name, DateTime minWorkHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isento, string color, int minEmpQuant, int maxEmpQuant, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscount, bool availableToAllDepartments, bool enabled, bool restWeek, bool restRequired, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
+        {
+            return dbSchedules.UpdateSchedules(idSchedules, name, minWorkHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isento, color, minEmpQuant, maxEmpQuant, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscount, availableToAllDepartments, enabled, restWeek, restRequired, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours);
+        }
+
+        public string addSchedulesBreaks(string idSchedules, string breakType, DateTime duration, DateTime exitHour, DateTime entryHour,
+            DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool countToRemoveLunchHour, bool proccessTimeAndMovs)
+        {
+            return dbSchedules.addSchedulesBreaks(idSchedules, breakType, duration, exitHour, entryHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, countToRemoveLunchHour, proccessTimeAndMovs);
+        }
+
+        public int DelSchedulesBreaks(string idSchedules)
+        {
+            return dbSchedules.DelSchedulesBreaks(idSchedules);
+        }
+
+        public DataTable GetSchedulesDepartments(string idSchedules)
+        {
+            return dbSchedules.GetSchedulesDepartments(idSchedules);
+        }
+
+        public int UpdateSchedulesDepartments(string idSchedules, string listIdDepartments)
+        {
+            return dbSchedules.UpdateSchedulesDepartments(idSchedules, listIdDepartments);
+        }
+
+        public DataTable getAllSchedules(List<string> listDepartments, bool onlyEnabled)
+        {
+            return dbSchedules.getAllSchedules(listDepartments, onlyEnabled);
         }
     }
 }

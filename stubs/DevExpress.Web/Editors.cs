@@ -14,6 +14,16 @@ namespace DevExpress.Web
 
     public class ASPxCheckBox : CheckBox { }
 
+    // a time of day edited as "HH:mm"; DateTime holds it on 1900-01-01
+    public class ASPxTimeEdit : TextBox
+    {
+        public DateTime DateTime
+        {
+            get { return TimeSpan.TryParse(Text, CultureInfo.InvariantCulture, out var time) ? new DateTime(1900, 1, 1).Add(time) : new DateTime(1900, 1, 1); }
+            set { Text = value.ToString("HH:mm", CultureInfo.InvariantCulture); }
+        }
+    }
+
     public class ListEditItem
     {
         public ListEditItem(string text, object value)

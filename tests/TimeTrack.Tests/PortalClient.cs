@@ -25,22 +25,36 @@ namespace TimeTrack.Tests
             LastUrl = response.RequestMessage.RequestUri.PathAndQuery;
             LastPage = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
-                throw new HttpRequestException((int)response.StatusCode + " " + LastUrl + "\n" + LastPage);
+                throw new HttpRequestException((int)response.StatusCode + " " + LastUrl + "\n" + System.Text.RegularExpressions.Regex.Replace(LastPage, "<[^>]+>", ""));
             return LastPage;
         }
 
         public string Get(string url) => Read(client.GetAsync(url).Result);
 
-        // posts the form of the last page back with its hidden fields and the given values; the url is the last page's
-        // a name given twice is posted twice (check boxes)
+        // posts the form of the last page back as a browser does: its inputs, checked boxes and selected options, with the
+        // given values in place of those of the same name (a name given twice is posted twice)
         public string Post(params (string name, string value)[] values)
         {
             var form = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(LastPage, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\""))
-                if (!values.Any(v => v.name == m.Groups[1].Value))
-                    form.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            foreach (Match input in Regex.Matches(LastPage, "<input\\s[^>]*>"))
+            {
+                var attributes = new Dictionary<string, string>();
+                foreach (Match a in Regex.Matches(input.Value, "(\\w+)=\"([^\"]*)\""))
+                    attributes[a.Groups[1].Value] = WebUtility.HtmlDecode(a.Groups[2].Value);
+                attributes.TryGetValue("type", out string type);
+                if (!attributes.ContainsKey("name") || type == "submit" || ((type == "checkbox" || type == "radio") && !attributes.ContainsKey("checked")))
+                    continue;
+                form.Add(new KeyValuePair<string, string>(attributes["name"], attributes.TryGetValue("value", out string value) ? value : (type == "checkbox" ? "on" : "")));
+            }
+            foreach (Match select in Regex.Matches(LastPage, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                if (!option.Success) option = Regex.Match(select.Groups[2].Value, "<option[^>]* value=\"([^\"]*)\"");
+                if (option.Success) form.Add(new KeyValuePair<string, string>(select.Groups[1].Value, WebUtility.HtmlDecode(option.Groups[1].Value)));
+            }
+            form.RemoveAll(f => values.Any(v => v.name == f.Key));
             foreach (var v in values)
-                form.Add(new KeyValuePair<string, string>(v.name, v.value));
+                if (v.value != null) form.Add(new KeyValuePair<string, string>(v.name, v.value));
             return Read(client.PostAsync(LastUrl, new FormUrlEncodedContent(form)).Result);
         }
 

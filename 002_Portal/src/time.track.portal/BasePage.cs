@@ -56,6 +56,13 @@ public class BasePage : Page
         set { Session["UserFunctions"] = value; }
     }
 
+    // the ids of the user's departments
+    public List<string> loggedListDepartments
+    {
+        get { return (List<string>)Session["loggedListDepartments"] ?? new List<string>(); }
+        set { Session["loggedListDepartments"] = value; }
+    }
+
     // the employees of the user's departments
     public DataTable loggedEmployeeEmployees
     {

@@ -42,7 +42,7 @@ public partial class Login : BasePage
         var departments = new List<string>();
         foreach (DataRow row in logic.DbMethods.GetUserDepartments(loggedIdUser).Rows)
             departments.Add(row["idDepartments"].ToString());
-        Session["loggedListDepartments"] = departments;
+        loggedListDepartments = departments;
 
         Session["language"] = user["language"].ToString();
         TimeTrackLogic = new TimeTrackLogic.PortalLogic(logic);

@@ -26,6 +26,14 @@ namespace Data
             }
         }
 
+        // "@p{first}, ..." for count values
+        public static string Parameters(int first, int count)
+        {
+            var names = new string[count];
+            for (int i = 0; i < count; i++) names[i] = "@p" + (first + i);
+            return string.Join(", ", names);
+        }
+
         public DataTable Fill(string sql, params object[] values)
         {
             return Run(sql, values, command =>

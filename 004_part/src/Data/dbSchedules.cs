@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 
 namespace Data
@@ -42,6 +43,84 @@ namespace Data
         public DataTable GetHolidays(DateTime startDate, DateTime endDate)
         {
             return db.Fill("select * from holidays where date between @p0::date and @p1::date order by date", startDate, endDate);
+        }
+
+        // the "no schedule" row: Oids.oidSchedules of time.track.logic, which builds on this part
+        private const string NoSchedule = "5f0ba941-2748-4376-bf09-1fc35adda6e8";
+
+        private const string SchedulesColumns = "name, minWorkHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isento, color, minEmpQuant, maxEmpQuant, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscount, availableToAllDepartments, enabled, restWeek, restRequired, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours";
+
+        // the new schedule's id, or "-1"
+        public string addSchedules(string name, DateTime minWorkHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isento, string color, int minEmpQuant, int maxEmpQuant, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscount, bool availableToAllDepartments, bool enabled, bool restWeek, bool restRequired, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
+        {
+            try
+            {
+                return db.Scalar("insert into schedules (" + SchedulesColumns + ") values (" + dbHelper.Parameters(0, 37) + ") returning idSchedules",
+                    name, minWorkHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isento, color, minEmpQuant, maxEmpQuant, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscount, availableToAllDepartments, enabled, restWeek, restRequired, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours).ToString();
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error adding schedule " + name, ex);
+                return "-1";
+            }
+        }
+
+        // the rows changed, or -1
+        public int UpdateSchedules(string idSchedules, string name, DateTime minWorkHours, DateTime entryHour, DateTime exitHour, DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool isento, string color, int minEmpQuant, int maxEmpQuant, string abbreviation, string textColor, bool ignoreBreakHours, bool weekSchedule, DateTime minWeekWorkHours, DateTime hourToChangeDay, bool startPreviousDay, string code, DateTime isentoBreakTime, bool fixed1, DateTime fixedStart1, DateTime fixedStop1, bool fixed2, DateTime fixedStart2, DateTime fixedStop2, DateTime notDiscount, bool availableToAllDepartments, bool enabled, bool restWeek, bool restRequired, DateTime toleranceWeekIsento, bool monthIsento, DateTime minMonthWorkHours, DateTime toleranceMonthIsento, bool countAsNightHours)
+        {
+            try
+            {
+                return db.Execute("update schedules set (" + SchedulesColumns + ") = (" + dbHelper.Parameters(1, 37) + ") where idSchedules = @p0",
+                    idSchedules, name, minWorkHours, entryHour, exitHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, isento, color, minEmpQuant, maxEmpQuant, abbreviation, textColor, ignoreBreakHours, weekSchedule, minWeekWorkHours, hourToChangeDay, startPreviousDay, code, isentoBreakTime, fixed1, fixedStart1, fixedStop1, fixed2, fixedStart2, fixedStop2, notDiscount, availableToAllDepartments, enabled, restWeek, restRequired, toleranceWeekIsento, monthIsento, minMonthWorkHours, toleranceMonthIsento, countAsNightHours);
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error updating schedule " + idSchedules, ex);
+                return -1;
+            }
+        }
+
+        // the new break's id, or "-1"
+        public string addSchedulesBreaks(string idSchedules, string breakType, DateTime duration, DateTime exitHour, DateTime entryHour,
+            DateTime startEntryHour, DateTime stopEntryHour, DateTime startExitHour, DateTime stopExitHour, bool countToRemoveLunchHour, bool proccessTimeAndMovs)
+        {
+            try
+            {
+                return db.Scalar(@"insert into schedulesBreaks (idSchedules, breakType, duration, exitHour, entryHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, countToRemoveLunchHour, proccessTimeAndMovs)
+                    values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10) returning idSchedulesBreaks",
+                    idSchedules, breakType, duration, exitHour, entryHour, startEntryHour, stopEntryHour, startExitHour, stopExitHour, countToRemoveLunchHour, proccessTimeAndMovs).ToString();
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error adding break of schedule " + idSchedules, ex);
+                return "-1";
+            }
+        }
+
+        public int DelSchedulesBreaks(string idSchedules)
+        {
+            return db.Execute("delete from schedulesBreaks where idSchedules = @p0", idSchedules);
+        }
+
+        public DataTable GetSchedulesDepartments(string idSchedules)
+        {
+            return db.Fill("select sd.idDepartments, d.name from schedulesDepartments sd join departments d on d.idDepartments = sd.idDepartments where sd.idSchedules = @p0", idSchedules);
+        }
+
+        // listIdDepartments: comma-separated ids, "" for none
+        public int UpdateSchedulesDepartments(string idSchedules, string listIdDepartments)
+        {
+            return db.Execute(@"delete from schedulesDepartments where idSchedules = @p0;
+                insert into schedulesDepartments (idSchedules, idDepartments) select @p0, unnest(string_to_array(nullif(@p1, ''), ','))", idSchedules, listIdDepartments);
+        }
+
+        // the "no schedule" row first, then the schedules for every department or one of listDepartments; entry and exit hours at columns 3 and 4
+        public DataTable getAllSchedules(List<string> listDepartments, bool onlyEnabled)
+        {
+            return db.Fill(@"select s.idSchedules, s.name, s.code, s.entryHour, s.exitHour, s.abbreviation, s.color, s.textColor, s.enabled from schedules s
+                where (s.enabled or not @p2) and (s.idSchedules = @p0 or s.availableToAllDepartments
+                  or exists (select 1 from schedulesDepartments sd where sd.idSchedules = s.idSchedules and sd.idDepartments = any(@p1)))
+                order by s.idSchedules <> @p0, s.name", NoSchedule, (listDepartments ?? new List<string>()).ToArray(), onlyEnabled);
         }
     }
 }

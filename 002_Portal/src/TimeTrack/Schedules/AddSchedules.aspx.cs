@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using time.track.logic.Classes;
 using time.track.logic.Resources.Localization;
 using DevExpress.Web;
 using TimeTrackLogic.Logic;

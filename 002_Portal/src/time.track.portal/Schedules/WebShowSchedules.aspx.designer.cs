@@ -1,0 +1,4 @@
+public partial class Schedules_WebShowSchedules
+{
+    protected global::System.Web.UI.WebControls.GridView GridViewSchedules;
+}
