@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using DataLayer;
-using Microsoft.ApplicationBlocks.Data;
 using time.track.utils;
 
 

@@ -51,7 +51,8 @@ create table accessLog (
 );
 
 create table movimentsTypes (idMovimentsTypes varchar(36) primary key, name varchar(100) not null);
-create table reasons (idReasons varchar(36) primary key default gen_random_uuid()::varchar, code varchar(20), name varchar(100) not null);
+-- contingent: hours of the reason an employee may take in a year, 0 for no limit
+create table reasons (idReasons varchar(36) primary key default gen_random_uuid()::varchar, code varchar(20), name varchar(100) not null, contingent int not null default 0);
 create table typeExtraHours (idTypeExtraHours varchar(36) primary key, name varchar(100) not null, factor numeric not null default 0, numberHours int not null default 0);
 create table workInformation (idWorkInformation varchar(36) primary key, name varchar(100) not null);
 create table exceptionTypes (idExceptionTypes varchar(36) primary key, name varchar(100) not null);
@@ -139,6 +140,30 @@ create table moviments (
   manualyClassified boolean not null default false,
   info text,
   sentToEticadata boolean not null default false
+);
+
+-- the raw events of the devices
+create table movimentsLog (
+  idMovimentsLog varchar(36) primary key default gen_random_uuid()::varchar,
+  date timestamp not null, idEmployees varchar(36) references employees, device varchar(36),
+  enrollNumber int, verifyMethod int, attState int, workCode varchar(20)
+);
+-- type 0 whole days, 1 part of a day
+create table employeesAbsences (
+  idEmployeesAbsences varchar(36) primary key default gen_random_uuid()::varchar,
+  idEmployees varchar(36) not null references employees,
+  startDate timestamp not null, endDate timestamp not null,
+  type int not null default 1,
+  idReasons varchar(36) references reasons,
+  text text, document varchar(255),
+  approved boolean not null default false, approvedBySystem boolean not null default false,
+  hours int not null default 0, minutes int not null default 0,
+  idUsers varchar(36), origin varchar(100)
+);
+create table exceptions (
+  idExceptions varchar(36) primary key default gen_random_uuid()::varchar,
+  date timestamp not null, idEmployees varchar(36) references employees, idMoviments varchar(36),
+  idExceptionTypes varchar(36) references exceptionTypes, status int not null default 0, text text
 );
 
 create table holidays (idHolidays varchar(36) primary key default gen_random_uuid()::varchar, date date not null, name varchar(100) not null, halfDay boolean not null default false);

@@ -223,5 +223,91 @@ namespace DataLayer
         {
             return dbSchedules.getAllSchedules(listDepartments, onlyEnabled);
         }
+
+        public DataTable GetNextMovimentFromDateTime(int count, string idEmployees, DateTime date)
+        {
+            return dbMoviments.GetNextMovimentFromDateTime(count, idEmployees, date);
+        }
+
+        public DataTable GetMovimentInDB(string idEmployees, DateTime date)
+        {
+            return dbMoviments.GetMovimentInDB(idEmployees, date);
+        }
+
+        public DataTable GetMovimentLog(string idEmployees, DateTime date)
+        {
+            return dbMoviments.GetMovimentLog(idEmployees, date);
+        }
+
+        public int addMovimentLog(DateTime date, string idEmployees, string device, int enrollNumber, int verifyMethod, int attState, string workCode)
+        {
+            return dbMoviments.addMovimentLog(date, idEmployees, device, enrollNumber, verifyMethod, attState, workCode);
+        }
+
+        public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployees, DateTime startDate, DateTime endDate, bool withAccessMoviments)
+        {
+            return dbMoviments.GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(idEmployees, startDate, endDate, withAccessMoviments);
+        }
+
+        public DataTable GetLastEmployeeMovimentsFromintervalAll(string idEmployees, DateTime startDate, DateTime endDate, bool onlyTimeMoviments, DateTime exceptDate)
+        {
+            return dbMoviments.GetLastEmployeeMovimentsFromintervalAll(idEmployees, startDate, endDate, onlyTimeMoviments, exceptDate);
+        }
+
+        public int updateMovimentInsertType(string idMoviments, int insertType, bool checkWorkSchedule, bool checkAccess, string movimentType)
+        {
+            return dbMoviments.updateMovimentInsertType(idMoviments, insertType, checkWorkSchedule, checkAccess, movimentType);
+        }
+
+        public DataTable GetMovimentsFromIntervalByEmp(List<string> idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbMoviments.GetMovimentsFromIntervalByEmp(idEmployees, startDate, endDate);
+        }
+
+        public string addException(DateTime date, string idEmployees, string idMoviments, string idExceptionTypes, int status, string text)
+        {
+            return dbMoviments.addException(date, idEmployees, idMoviments, idExceptionTypes, status, text);
+        }
+
+        public DataTable GetEmployeeDatePeriodAbsencesWithInclude(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbEmployees.GetEmployeeDatePeriodAbsencesWithInclude(idEmployees, startDate, endDate);
+        }
+
+        public DataTable GetEmployeeDatePeriodAbsencesWithIncludeAndNotApprove(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbEmployees.GetEmployeeDatePeriodAbsencesWithIncludeAndNotApprove(idEmployees, startDate, endDate);
+        }
+
+        public double GetEmployeeReasonHoursInYear(string idEmployees, string idReasons, DateTime date, string idEmployeesAbsences, bool onlyApproved)
+        {
+            return dbEmployees.GetEmployeeReasonHoursInYear(idEmployees, idReasons, date, idEmployeesAbsences, onlyApproved);
+        }
+
+        public int addEmployeeAbsences(string idEmployees, DateTime startDate, DateTime endDate, int type, string idReasons, string text, bool approved, int hours, int minutes,
+            string document, ref string msgError, bool approvedBySystem, string idUsers = "", string origin = "")
+        {
+            return dbEmployees.addEmployeeAbsences(idEmployees, startDate, endDate, type, idReasons, text, approved, hours, minutes, document, ref msgError, approvedBySystem, idUsers, origin);
+        }
+
+        public int DelEmployeeAbsences(string idEmployeesAbsences)
+        {
+            return dbEmployees.DelEmployeeAbsences(idEmployeesAbsences);
+        }
+
+        public DataTable getReasonsByCode(string code)
+        {
+            return dbAuxTables.getReasonsByCode(code);
+        }
+
+        public DataTable GetReasons(string idReasons)
+        {
+            return dbAuxTables.GetReasons(idReasons);
+        }
+
+        public DataTable getDevicesById(string idDevices)
+        {
+            return dbAuxTables.getDevicesById(idDevices);
+        }
     }
 }

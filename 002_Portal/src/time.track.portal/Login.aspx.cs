@@ -45,6 +45,7 @@ public partial class Login : BasePage
         loggedListDepartments = departments;
 
         Session["language"] = user["language"].ToString();
+        logic.Parameters.UserAutentication.IdUser = loggedIdUser;
         TimeTrackLogic = new TimeTrackLogic.PortalLogic(logic);
         SaveLog(loggedIdUser, loggedUsername, AccountID, Request.Url.AbsolutePath);
 

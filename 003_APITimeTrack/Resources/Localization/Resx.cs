@@ -112,5 +112,7 @@ namespace time.track.logic.Resources.Localization
         public static string ToleranceMonthIsento => ResourceManager.GetString("ToleranceMonthIsento", Culture);
         public static string CountAsNightHours => ResourceManager.GetString("CountAsNightHours", Culture);
         public static string Delete => ResourceManager.GetString("Delete", Culture);
+        public static string ReasonContingentExceeded => ResourceManager.GetString("ReasonContingentExceeded", Culture);
+        public static string AbsenceAlreadyExistsInPeriod => ResourceManager.GetString("AbsenceAlreadyExistsInPeriod", Culture);
     }
 }

@@ -62,5 +62,20 @@ namespace Data
         {
             return db.Execute("insert into accessLog (idUsers, username, accountId, url) values (@p0, @p1, @p2, @p3)", idUsers, username, accountId, url);
         }
+
+        public DataTable getReasonsByCode(string code)
+        {
+            return db.Fill("select * from reasons where code = @p0", code);
+        }
+
+        public DataTable GetReasons(string idReasons)
+        {
+            return db.Fill("select * from reasons where idReasons = @p0", idReasons);
+        }
+
+        public DataTable getDevicesById(string idDevices)
+        {
+            return db.Fill("select * from devices where idDevices = @p0", idDevices);
+        }
     }
 }

@@ -123,5 +123,50 @@ namespace Data
             return db.Fill(@"select t.*, t.code || ' - ' || t.name as codeName from employeesTaskManagement et join taskManagement t on t.idTaskManagement = et.idTaskManagement
                 where et.idEmployees = @p0 and t.active order by t.code", idEmployees);
         }
+
+        private const string Absences = "select * from employeesAbsences where idEmployees = @p0 and startDate <= @p2 and endDate >= @p1";
+
+        // the approved absences that overlap the period
+        public DataTable GetEmployeeDatePeriodAbsencesWithInclude(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(Absences + " and approved order by startDate", idEmployees, startDate, endDate);
+        }
+
+        // the absences that overlap the period, approved or not
+        public DataTable GetEmployeeDatePeriodAbsencesWithIncludeAndNotApprove(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(Absences + " order by startDate", idEmployees, startDate, endDate);
+        }
+
+        // the hours of the reason's absences of the employee in the year of date, but those of idEmployeesAbsences
+        public double GetEmployeeReasonHoursInYear(string idEmployees, string idReasons, DateTime date, string idEmployeesAbsences, bool onlyApproved)
+        {
+            return Convert.ToDouble(db.Scalar(@"select coalesce(sum(extract(epoch from endDate - startDate)), 0) / 3600 from employeesAbsences
+                where idEmployees = @p0 and idReasons = @p1 and extract(year from startDate) = @p2 and idEmployeesAbsences <> @p3 and (approved or not @p4)",
+                idEmployees, idReasons, date.Year, idEmployeesAbsences, onlyApproved));
+        }
+
+        // msgError: why the absence was not stored, "" when it was
+        public int addEmployeeAbsences(string idEmployees, DateTime startDate, DateTime endDate, int type, string idReasons, string text, bool approved, int hours, int minutes,
+            string document, ref string msgError, bool approvedBySystem, string idUsers = "", string origin = "")
+        {
+            try
+            {
+                msgError = "";
+                return db.Execute(@"insert into employeesAbsences (idEmployees, startDate, endDate, type, idReasons, text, approved, hours, minutes, document, approvedBySystem, idUsers, origin)
+                    values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
+                    idEmployees, startDate, endDate, type, idReasons, text, approved, hours, minutes, document, approvedBySystem, idUsers, origin);
+            }
+            catch (Exception ex)
+            {
+                msgError = ex.Message;
+                return -1;
+            }
+        }
+
+        public int DelEmployeeAbsences(string idEmployeesAbsences)
+        {
+            return db.Execute("delete from employeesAbsences where idEmployeesAbsences = @p0", idEmployeesAbsences);
+        }
     }
 }

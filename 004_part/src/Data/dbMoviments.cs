@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 
 namespace Data
@@ -35,10 +36,10 @@ namespace Data
             return db.Fill("select * from moviments where idEmployees = @p0 and date between @p1 and @p2 order by date", idEmployees, startDate, endDate);
         }
 
-        // the employee's movements at that moment
+        // the employee's active movements at that moment
         public DataTable GetMoviment(string idEmployees, DateTime date)
         {
-            return db.Fill("select * from moviments where idEmployees = @p0 and date = @p1", idEmployees, date);
+            return db.Fill("select * from moviments where idEmployees = @p0 and date = @p1 and active", idEmployees, date);
         }
 
         // the new movement's id, or "-1"
@@ -58,6 +59,63 @@ namespace Data
                 time.track.utils.Shared.Log.Error("Error adding moviment of " + idEmployees, ex);
                 return "-1";
             }
+        }
+
+        // the next count movements after date
+        public DataTable GetNextMovimentFromDateTime(int count, string idEmployees, DateTime date)
+        {
+            return db.Fill("select * from moviments where idEmployees = @p1 and date > @p2 and active order by date limit @p0", count, idEmployees, date);
+        }
+
+        // every movement at that moment, active or not
+        public DataTable GetMovimentInDB(string idEmployees, DateTime date)
+        {
+            return db.Fill("select * from moviments where idEmployees = @p0 and date = @p1", idEmployees, date);
+        }
+
+        public DataTable GetMovimentLog(string idEmployees, DateTime date)
+        {
+            return db.Fill("select * from movimentsLog where idEmployees = @p0 and date = @p1", idEmployees, date);
+        }
+
+        public int addMovimentLog(DateTime date, string idEmployees, string device, int enrollNumber, int verifyMethod, int attState, string workCode)
+        {
+            return db.Execute("insert into movimentsLog (date, idEmployees, device, enrollNumber, verifyMethod, attState, workCode) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                date, idEmployees, device, enrollNumber, verifyMethod, attState, workCode);
+        }
+
+        // the time movements without a work code of the interval in date order; withAccessMoviments: access movements too
+        public DataTable GetLastEmployeeMovimentsWithoutWorkCodeFrominterval(string idEmployees, DateTime startDate, DateTime endDate, bool withAccessMoviments)
+        {
+            return db.Fill(@"select * from moviments where idEmployees = @p0 and date between @p1 and @p2 and active and workCode in ('', '0')
+                and (checkWorkSchedule or @p3) order by date", idEmployees, startDate, endDate, withAccessMoviments);
+        }
+
+        // the movements of the interval but the one at exceptDate; onlyTimeMoviments: those that count for time
+        public DataTable GetLastEmployeeMovimentsFromintervalAll(string idEmployees, DateTime startDate, DateTime endDate, bool onlyTimeMoviments, DateTime exceptDate)
+        {
+            return db.Fill("select * from moviments where idEmployees = @p0 and date between @p1 and @p2 and date <> @p4 and active and (checkWorkSchedule or not @p3) order by date",
+                idEmployees, startDate, endDate, onlyTimeMoviments, exceptDate);
+        }
+
+        public int updateMovimentInsertType(string idMoviments, int insertType, bool checkWorkSchedule, bool checkAccess, string movimentType)
+        {
+            return db.Execute("update moviments set insertType = @p1, checkWorkSchedule = @p2, checkAccess = @p3, movimentType = @p4 where idMoviments = @p0",
+                idMoviments, insertType, checkWorkSchedule, checkAccess, movimentType);
+        }
+
+        // the employees' movements of the interval, with their number and name, in date order
+        public DataTable GetMovimentsFromIntervalByEmp(List<string> idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(@"select m.*, e.number, e.name, t.name as typeName from moviments m join employees e on e.idEmployees = m.idEmployees
+                join movimentsTypes t on t.idMovimentsTypes = m.movimentType
+                where m.idEmployees = any(@p0) and m.date between @p1 and @p2 and m.active order by e.number, m.date", idEmployees.ToArray(), startDate, endDate);
+        }
+
+        public string addException(DateTime date, string idEmployees, string idMoviments, string idExceptionTypes, int status, string text)
+        {
+            return db.Scalar("insert into exceptions (date, idEmployees, idMoviments, idExceptionTypes, status, text) values (@p0, @p1, @p2, @p3, @p4, @p5) returning idExceptions",
+                date, idEmployees, idMoviments, idExceptionTypes, status, text).ToString();
         }
     }
 }

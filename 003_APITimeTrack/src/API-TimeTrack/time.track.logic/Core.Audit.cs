@@ -1,3 +1,5 @@
+using System.Collections;
+
 namespace time.track.logic
 {
     public partial class Core
@@ -5,6 +7,10 @@ namespace time.track.logic
         public Core(Logic logic)
         {
             _logic = logic;
+            employeesIN = new ArrayList();
+            employeesLATE = new ArrayList();
+            employeesONBREAK = new ArrayList();
+            employeesEXTRAHOURS = new ArrayList();
         }
 
         public int addSystemAudit(string idSystemAuditTypes, string textPT, string textEN, string textFR, string textES, string idUser, string origin)

@@ -17,7 +17,7 @@ namespace time.track.logic
         private ArrayList employeesONBREAK;
         private ArrayList employeesEXTRAHOURS;
 
-        public ArrayList EmployeesEXTRAHOURS { get; set; }
+        public ArrayList EmployeesEXTRAHOURS { get => employeesEXTRAHOURS; set => employeesEXTRAHOURS = value; }
 
         public void AddLogInformation(string text, int type)
         {

@@ -4,6 +4,11 @@ using System.Globalization;
 
 namespace time.track.logic
 {
+    public class UserAutentication
+    {
+        public string IdUser { get; set; }
+    }
+
     // the global parameters: each row (name, value) of the parameters table sets the property of that name
     public class Parameters
     {
@@ -16,6 +21,22 @@ namespace time.track.logic
         public bool NeedToBeInZoneForMovimentsBeAccepted { get; set; }
 
         public bool RequiredApprovalMovementsOutsideSchedule { get; set; }
+
+        // seconds around an access movement in which time movements become access ones
+        public int TimeBetweenAccessMovs { get; set; }
+
+        public bool AccessTimeMovimentWithWorkCode { get; set; }
+
+        public bool GenerateExceptionsOnExtraHours { get; set; }
+
+        public bool IgnoreSecondsOfMovements { get; set; }
+
+        public bool AbsenceInNotApprove { get; set; }
+
+        public bool AutomaticApproveSystemFaults { get; set; }
+
+        // the user the library acts for: the administrator unless the caller logs another one in
+        public UserAutentication UserAutentication { get; } = new UserAutentication { IdUser = Oids.oidUsers };
 
         public Parameters(DataTable parameters)
         {
