@@ -1,10 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using time.track.logic;
 
 // Registers yesterday's device movements of the administrator (employee number 1) on the database of TIMETRACK_DB,
-// recalculates the day and prints what was stored.
+// recalculates the day and prints what was stored; then the time per zone of the day before, from movements with a position.
 public static class Program
 {
     public static void Main()
@@ -25,5 +26,29 @@ public static class Program
         Console.WriteLine("Movements of " + day.ToString("yyyy-MM-dd") + ":");
         foreach (DataRow row in logic.DbMethods.GetMovimentsFromIntervalByEmp(new List<string> { idEmployee }, day, day.AddDays(1).AddSeconds(-1)).Rows)
             Console.WriteLine("  " + Convert.ToDateTime(row["date"]).ToString("HH:mm") + "  " + row["typeName"] + (Convert.ToBoolean(row["approved"]) ? "" : " (to approve)"));
+
+        // the portal stores movements with the position of the phone; the report adds up their time per zone
+        DataTable dtZones = logic.DbMethods.GetZones("");
+        if (dtZones.Rows.Count == 0)
+        {
+            logic.DbMethods.AddZones("Sede", "38.7223, -9.1393", "200", "");
+            dtZones = logic.DbMethods.GetZones("");
+        }
+        string[] center = dtZones.Rows[0]["coordinates"].ToString().Split(',');
+        DateTime before = day.AddDays(-1);
+        foreach (var (hours, type) in new[] { (8.5, Oids.oidMovimentsTypeEntryWork), (17.75, Oids.oidMovimentsTypeExitWork) })
+        {
+            if (!logic.Core.IsDuplicatedMoviment(before.AddHours(hours), idEmployee, true))
+                logic.DbMethods.addMoviment(before.AddHours(hours), idEmployee, type, Oids.oidDevices, "", Oids.oidUsers, "example", "0", center[0].Trim(), center[1].Trim(), true, true, false, true, 0, true, "");
+        }
+        var idZones = new ArrayList();
+        foreach (DataRow zone in dtZones.Rows)
+            idZones.Add(zone["idZones"].ToString());
+        DataTable result = null, selectedZones = null, selectedEmployees = null;
+        Reporting.logicReportAccumulatedPerZone.ConsultData(logic, idZones, dtZones, before, day.AddSeconds(-1), ref result, ref selectedZones, ref selectedEmployees);
+        Console.WriteLine("Time per zone on " + before.ToString("yyyy-MM-dd") + " (08-17, 17-18, after 18):");
+        foreach (DataRow row in result.Rows)
+            Console.WriteLine("  " + row["zone"] + "  " + row["number"] + " " + row["name"] + "  " + row["weekDayName"] + " (week " + row["weekCalc"] + ")  " + row["mov1"] + "-" + row["mov2"]
+                + "  " + row["numberHoursNormal"] + "  " + row["numberHours1718"] + "  " + row["numberHoursAfter18"]);
     }
 }

@@ -309,5 +309,10 @@ namespace DataLayer
         {
             return dbAuxTables.getDevicesById(idDevices);
         }
+
+        public DataTable GetMovementsWithCoordinates(DateTime startDate, DateTime endDate)
+        {
+            return dbMoviments.GetMovementsWithCoordinates(startDate, endDate);
+        }
     }
 }

@@ -114,5 +114,12 @@ namespace time.track.logic.Resources.Localization
         public static string Delete => ResourceManager.GetString("Delete", Culture);
         public static string ReasonContingentExceeded => ResourceManager.GetString("ReasonContingentExceeded", Culture);
         public static string AbsenceAlreadyExistsInPeriod => ResourceManager.GetString("AbsenceAlreadyExistsInPeriod", Culture);
+        public static string Monday => ResourceManager.GetString("Monday", Culture);
+        public static string Tuesday => ResourceManager.GetString("Tuesday", Culture);
+        public static string Wednesday => ResourceManager.GetString("Wednesday", Culture);
+        public static string Thursday => ResourceManager.GetString("Thursday", Culture);
+        public static string Friday => ResourceManager.GetString("Friday", Culture);
+        public static string Saturday => ResourceManager.GetString("Saturday", Culture);
+        public static string Sunday => ResourceManager.GetString("Sunday", Culture);
     }
 }

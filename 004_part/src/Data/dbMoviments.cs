@@ -117,5 +117,14 @@ namespace Data
             return db.Scalar("insert into exceptions (date, idEmployees, idMoviments, idExceptionTypes, status, text) values (@p0, @p1, @p2, @p3, @p4, @p5) returning idExceptions",
                 date, idEmployees, idMoviments, idExceptionTypes, status, text).ToString();
         }
+
+        // the movements with a position in the period, with the employee's number, name and department, by number and date
+        public DataTable GetMovementsWithCoordinates(DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(@"select m.idMoviments, m.idEmployees, m.idEmployees as idEmployee, e.number, e.name, d.name as depName, m.date, m.latitude, m.longitude
+                from moviments m join employees e on e.idEmployees = m.idEmployees left join departments d on d.idDepartments = e.idDepartments
+                where m.date between @p0 and @p1 and m.active and coalesce(m.latitude, '') not in ('', '0.0') and coalesce(m.longitude, '') not in ('', '0.0')
+                order by e.number, m.date", startDate, endDate);
+        }
     }
 }

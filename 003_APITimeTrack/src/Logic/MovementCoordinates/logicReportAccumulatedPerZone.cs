@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using time.track.logic;
 using time.track.utils;
+using Shared = time.track.utils.Shared;
 
 namespace Reporting
 {
