@@ -314,5 +314,45 @@ namespace DataLayer
         {
             return dbMoviments.GetMovementsWithCoordinates(startDate, endDate);
         }
+
+        public DataTable GetProfiles()
+        {
+            return dbAuxTables.GetProfiles();
+        }
+
+        public DataTable getProfileMonthSchedules(string idProfile, int month, int year)
+        {
+            return dbSchedules.getProfileMonthSchedules(idProfile, month, year);
+        }
+
+        public DataTable GetAllProfileYearMonthSchedules(string idProfile, int year)
+        {
+            return dbSchedules.GetAllProfileYearMonthSchedules(idProfile, year);
+        }
+
+        public DataTable getProfileMonthSchedulesID(string idMonthSchedules)
+        {
+            return dbSchedules.getProfileMonthSchedulesID(idMonthSchedules);
+        }
+
+        public string addMonthSchedules(string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
+        {
+            return dbSchedules.addMonthSchedules(day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31);
+        }
+
+        public int updateMonthSchedules(string idMonthSchedules, string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
+        {
+            return dbSchedules.updateMonthSchedules(idMonthSchedules, day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31);
+        }
+
+        public int addProfileMonthSchedule(int year, int month, string idProfile, string idMonthSchedules)
+        {
+            return dbSchedules.addProfileMonthSchedule(year, month, idProfile, idMonthSchedules);
+        }
+
+        public int deleteProfileMonthScheduleID(string idMonthSchedules)
+        {
+            return dbSchedules.deleteProfileMonthScheduleID(idMonthSchedules);
+        }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for DevExpress's web editors (DevExpress is not to be had here): the members the pages call,
 // on top of the closest ASP.NET control, which renders, posts back and keeps its state.
 using System;
+using System.Collections;
 using System.Globalization;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace DevExpress.Web
@@ -24,20 +26,17 @@ namespace DevExpress.Web
         }
     }
 
-    public class ListEditItem
+    public static class ListEditItemCollection
     {
-        public ListEditItem(string text, object value)
+        // strings, or anything else by its text
+        public static void AddRange(this ListItemCollection items, ICollection collection)
         {
-            Text = text;
-            Value = value;
+            foreach (object item in collection)
+                items.Add(item.ToString());
         }
-
-        public string Text { get; }
-
-        public object Value { get; }
     }
 
-    // a drop-down list of items, bound to a data source by TextField and ValueField
+    // a drop-down list of items, bound to a data source by TextField and ValueField; ValueChanged when the user picks another
     public class ASPxComboBox : DropDownList
     {
         public string TextField
@@ -52,12 +51,49 @@ namespace DevExpress.Web
             set { DataValueField = value; }
         }
 
-        public new ListEditItem SelectedItem => base.SelectedItem == null ? null : new ListEditItem(base.SelectedItem.Text, base.SelectedItem.Value);
+        // as DevExpress's, the combo may have nothing chosen (-1), and then shows an empty first choice
+        public override int SelectedIndex
+        {
+            get
+            {
+                for (int i = 0; i < Items.Count; i++)
+                {
+                    if (Items[i].Selected) return i;
+                }
+                return -1;
+            }
+            set { base.SelectedIndex = value; }
+        }
 
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (SelectedIndex < 0)
+            {
+                Page.ClientScript.RegisterForEventValidation(UniqueID, "");
+                writer.Write("<option selected=\"selected\" value=\"\"></option>");
+            }
+            base.RenderContents(writer);
+        }
+
+        public new ListItem SelectedItem
+        {
+            get { return base.SelectedItem; }
+            set { Value = value?.Value; }
+        }
+
+        // selects the item whose value reads as the given one (a string, a Guid, ...), or none
         public object Value
         {
             get { return SelectedItem?.Value; }
-            set { SelectedValue = Convert.ToString(value, CultureInfo.InvariantCulture); }
+            set { SelectedIndex = Items.IndexOf(Items.FindByValue(Convert.ToString(value, CultureInfo.InvariantCulture) ?? "")); }
+        }
+
+        public event EventHandler ValueChanged;
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ValueChanged?.Invoke(this, e);
         }
     }
 

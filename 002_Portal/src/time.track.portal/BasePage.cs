@@ -63,6 +63,21 @@ public class BasePage : Page
         set { Session["loggedListDepartments"] = value; }
     }
 
+    // the holidays' dates, read by LoadAllHolidays
+    public List<DateTime> allHolidays
+    {
+        get { return (List<DateTime>)Session["allHolidays"] ?? new List<DateTime>(); }
+        set { Session["allHolidays"] = value; }
+    }
+
+    public void LoadAllHolidays()
+    {
+        var holidays = new List<DateTime>();
+        foreach (DataRow row in TimeTrackLogic.Logic.DbMethods.GetHolidays(new DateTime(1900, 1, 1), new DateTime(9999, 12, 31)).Rows)
+            holidays.Add(Convert.ToDateTime(row["date"]));
+        allHolidays = holidays;
+    }
+
     // the employees of the user's departments
     public DataTable loggedEmployeeEmployees
     {
@@ -129,7 +144,7 @@ public class BasePage : Page
         string script = "alert(" + HttpUtility.JavaScriptStringEncode(message, true) + ");";
         if (redirectUrl != "")
             script += "window.location = " + HttpUtility.JavaScriptStringEncode(ResolveUrl(redirectUrl), true) + ";";
-        ScriptManager.RegisterStartupScript(this, GetType(), "alert" + type, script, true);
+        ScriptManager.RegisterStartupScript(this, GetType(), "alert" + type + message, script, true);
     }
 
     public void SaveLog(string idUser, string username, string accountId, string url)

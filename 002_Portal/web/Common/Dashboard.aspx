@@ -6,6 +6,7 @@
         <li><a href="../Employees/AddEmployeeMoviment.aspx"><%= Resx.AddMovementPanel %></a></li>
         <li><a href="../Zones/ListZones.aspx"><%= Resx.Zones %></a></li>
         <li><a href="../Schedules/WebShowSchedules.aspx"><%= Resx.Schedules %></a></li>
+        <li><a href="../Schedules/Default.aspx"><%= Resx.MonthlyScales %></a></li>
         <li><a href="../Configurations/Configuration.aspx"><%= Resx.Configurations %></a></li>
         <li><a href="../Zones/Splitter_CollapseExpand.aspx"><%= Resx.Splitter %></a></li>
     </ul>

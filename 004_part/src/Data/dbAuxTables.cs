@@ -77,5 +77,10 @@ namespace Data
         {
             return db.Fill("select * from devices where idDevices = @p0", idDevices);
         }
+
+        public DataTable GetProfiles()
+        {
+            return db.Fill("select idProfile, name from profiles order by name");
+        }
     }
 }

@@ -122,5 +122,78 @@ namespace Data
                   or exists (select 1 from schedulesDepartments sd where sd.idSchedules = s.idSchedules and sd.idDepartments = any(@p1)))
                 order by s.idSchedules <> @p0, s.name", NoSchedule, (listDepartments ?? new List<string>()).ToArray(), onlyEnabled);
         }
+
+        private const string ProfileMonthSchedules = @"select m.idMonthSchedules, m.day1, m.day2, m.day3, m.day4, m.day5, m.day6, m.day7, m.day8, m.day9, m.day10, m.day11, m.day12, m.day13, m.day14, m.day15, m.day16, m.day17, m.day18, m.day19, m.day20, m.day21, m.day22, m.day23, m.day24, m.day25, m.day26, m.day27, m.day28, m.day29, m.day30, m.day31, p.month as month1, p.year as year1, p.idProfile
+            from profileMonthSchedules p join monthSchedules m on m.idMonthSchedules = p.idMonthSchedules ";
+
+        // idMonthSchedules, day1..day31 (columns 0..31), month1, year1
+        public DataTable getProfileMonthSchedules(string idProfile, int month, int year)
+        {
+            return db.Fill(ProfileMonthSchedules + "where p.idProfile = @p0 and p.month = @p1 and p.year = @p2", idProfile, month, year);
+        }
+
+        public DataTable GetAllProfileYearMonthSchedules(string idProfile, int year)
+        {
+            return db.Fill(ProfileMonthSchedules + "where p.idProfile = @p0 and p.year = @p1 order by p.month", idProfile, year);
+        }
+
+        // the profile months that use the month schedule
+        public DataTable getProfileMonthSchedulesID(string idMonthSchedules)
+        {
+            return db.Fill("select * from profileMonthSchedules where idMonthSchedules = @p0", idMonthSchedules);
+        }
+
+        // the new month schedule's id, or "-1"
+        public string addMonthSchedules(string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
+        {
+            try
+            {
+                return db.Scalar("insert into monthSchedules (day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31) values (" + dbHelper.Parameters(0, 31) + ") returning idMonthSchedules",
+                    day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31).ToString();
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error adding month schedule", ex);
+                return "-1";
+            }
+        }
+
+        // 0, or -1 on failure
+        public int updateMonthSchedules(string idMonthSchedules, string day1, string day2, string day3, string day4, string day5, string day6, string day7, string day8, string day9, string day10, string day11, string day12, string day13, string day14, string day15, string day16, string day17, string day18, string day19, string day20, string day21, string day22, string day23, string day24, string day25, string day26, string day27, string day28, string day29, string day30, string day31)
+        {
+            try
+            {
+                db.Execute("update monthSchedules set (day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31) = (" + dbHelper.Parameters(1, 31) + ") where idMonthSchedules = @p0",
+                    idMonthSchedules, day1, day2, day3, day4, day5, day6, day7, day8, day9, day10, day11, day12, day13, day14, day15, day16, day17, day18, day19, day20, day21, day22, day23, day24, day25, day26, day27, day28, day29, day30, day31);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error updating month schedule " + idMonthSchedules, ex);
+                return -1;
+            }
+        }
+
+        // the profile's month uses the month schedule: 0, or -1 on failure
+        public int addProfileMonthSchedule(int year, int month, string idProfile, string idMonthSchedules)
+        {
+            try
+            {
+                db.Execute(@"insert into profileMonthSchedules (idProfile, year, month, idMonthSchedules) values (@p2, @p0, @p1, @p3)
+                    on conflict (idProfile, year, month) do update set idMonthSchedules = excluded.idMonthSchedules", year, month, idProfile, idMonthSchedules);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error linking month schedule " + idMonthSchedules, ex);
+                return -1;
+            }
+        }
+
+        // the profile months stop using the month schedule
+        public int deleteProfileMonthScheduleID(string idMonthSchedules)
+        {
+            return db.Execute("delete from profileMonthSchedules where idMonthSchedules = @p0", idMonthSchedules);
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace time.track.logic
         public Logic(string connectionString)
         {
             DbMethods = new DataLayer.DataLayer(connectionString);
-            Parameters = new Parameters(DbMethods.GetParameters());
+            Parameters = new Parameters(DbMethods.GetParameters()) { AllAuxTab = new AllAuxTab(DbMethods) };
             Core = new Core(this);
         }
     }

@@ -1,9 +1,24 @@
 using System;
 using System.Data;
 using System.Globalization;
+using System.Linq;
+using time.track.logic.Resources.Localization;
 
 namespace time.track.logic
 {
+    // the auxiliary tables, read when asked for
+    public class AllAuxTab
+    {
+        private readonly DataLayer.DataLayer dbMethods;
+
+        public AllAuxTab(DataLayer.DataLayer dbMethods)
+        {
+            this.dbMethods = dbMethods;
+        }
+
+        public DataTable Profiles => dbMethods.GetProfiles();
+    }
+
     public class UserAutentication
     {
         public string IdUser { get; set; }
@@ -34,6 +49,19 @@ namespace time.track.logic
         public bool AbsenceInNotApprove { get; set; }
 
         public bool AutomaticApproveSystemFaults { get; set; }
+
+        // the months' names in the user's language, January first
+        public string[] Months => CultureInfo.CurrentUICulture.DateTimeFormat.MonthNames.Take(12).ToArray();
+
+        // from ten years ago to ten years ahead: the current year at index 10
+        public string[] Years => Enumerable.Range(DateTime.Now.Year - 10, 21).Select(year => year.ToString()).ToArray();
+
+        // what a schedule is applied to in a month: every day, working days, weekend, working days of alternate weeks
+        // from the first and from the second, then each day of the week from Monday
+        public string[] SchedulesOperations => new[] { Resx.AllDays, Resx.WorkingDays, Resx.Weekend, Resx.AlternateWeeksFromOdd, Resx.AlternateWeeksFromEven,
+            Resx.Monday, Resx.Tuesday, Resx.Wednesday, Resx.Thursday, Resx.Friday, Resx.Saturday, Resx.Sunday };
+
+        public AllAuxTab AllAuxTab { get; set; }
 
         // the user the library acts for: the administrator unless the caller logs another one in
         public UserAutentication UserAutentication { get; } = new UserAutentication { IdUser = Oids.oidUsers };
