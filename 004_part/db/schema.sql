@@ -18,8 +18,12 @@ create table employees (
   allowAllZones int not null default 1,
   differentParameters boolean not null default false,
   differentTypeExtraHours boolean not null default false,
+  ignoreExtraHours boolean,
+  hoursPackage boolean not null default false,
+  differentPackageHoursConfigurations boolean not null default false,
   idSectors varchar(36)
 );
+create table employeesPackageHours (idEmployees varchar(36) references employees, name varchar(100), value varchar(255), primary key (idEmployees, name));
 create table employeesParameters (idEmployees varchar(36) references employees, name varchar(100), value varchar(255), primary key (idEmployees, name));
 
 create table users (
@@ -52,7 +56,10 @@ create table accessLog (
 
 create table movimentsTypes (idMovimentsTypes varchar(36) primary key, name varchar(100) not null);
 -- contingent: hours of the reason an employee may take in a year, 0 for no limit
-create table reasons (idReasons varchar(36) primary key default gen_random_uuid()::varchar, code varchar(20), name varchar(100) not null, contingent int not null default 0);
+create table reasons (idReasons varchar(36) primary key default gen_random_uuid()::varchar, code varchar(20), name varchar(100) not null, contingent int not null default 0,
+  abbreviation varchar(10), backColor varchar(50), textColor varchar(50), differentColorsWhenMovements boolean not null default false,
+  backColorWhenMovements varchar(50), textColorWhenMovements varchar(50),
+  absenceTimeIsAddedToTheEffectiveHoursColumn boolean not null default false, countInScheduleDay boolean not null default false);
 create table typeExtraHours (idTypeExtraHours varchar(36) primary key, name varchar(100) not null, factor numeric not null default 0, numberHours int not null default 0);
 create table workInformation (idWorkInformation varchar(36) primary key, name varchar(100) not null);
 create table exceptionTypes (idExceptionTypes varchar(36) primary key, name varchar(100) not null);
@@ -81,7 +88,8 @@ create table schedules (
   fixed2 boolean not null default false, fixedStart2 timestamp not null default '1900-01-01', fixedStop2 timestamp not null default '1900-01-01',
   notDiscount timestamp not null default '1900-01-01',
   availableToAllDepartments boolean not null default true, enabled boolean not null default true,
-  restWeek boolean not null default false, restRequired boolean not null default false, countAsNightHours boolean not null default false
+  restWeek boolean not null default false, restRequired boolean not null default false, countAsNightHours boolean not null default false,
+  weeklyComplementaryBreak boolean not null default false, weeklyRequiredBreak boolean not null default false
 );
 create table schedulesBreaks (
   idSchedulesBreaks varchar(36) primary key default gen_random_uuid()::varchar,
@@ -257,8 +265,83 @@ create table workResume (
   idWorkResume varchar(36) primary key default gen_random_uuid()::varchar,
   idEmployees varchar(36) not null references employees,
   date timestamp not null,
-  mealAllowance numeric not null default 0
+  idSchedules varchar(36),
+  onAbsences boolean not null default false, onVacancies boolean not null default false, changedSchedule boolean not null default false, isento boolean not null default false,
+  expectedWorkHours timestamp not null default '1800-01-01',
+  effectiveWorkHours timestamp not null default '1800-01-01',
+  extraHours timestamp not null default '1800-01-01',
+  comments text, resumeInfo varchar(36),
+  late boolean not null default false, fault boolean not null default false,
+  lateTime timestamp not null default '1800-01-01',
+  existExceptions boolean not null default false,
+  expectedBreakTime timestamp not null default '1800-01-01',
+  breakTime timestamp not null default '1800-01-01',
+  mealAllowance numeric not null default 0, status int not null default 0,
+  removeBreakHour boolean not null default false, extraHoursAproved boolean not null default false,
+  team varchar(100), teamLeader varchar(100),
+  fullEffectiveWorkHours timestamp not null default '1800-01-01',
+  extraHoursUsed timestamp not null default '1800-01-01',
+  moment1 timestamp not null default '1800-01-01',
+  moment2 timestamp not null default '1800-01-01',
+  moment3 timestamp not null default '1800-01-01',
+  moment4 timestamp not null default '1800-01-01',
+  moment5 timestamp not null default '1800-01-01',
+  moment6 timestamp not null default '1800-01-01',
+  moment7 timestamp not null default '1800-01-01',
+  moment8 timestamp not null default '1800-01-01',
+  moment9 timestamp not null default '1800-01-01',
+  moment10 timestamp not null default '1800-01-01',
+  time7 timestamp not null default '1800-01-01',
+  time7o timestamp not null default '1800-01-01',
+  time7d timestamp not null default '1800-01-01',
+  timeex7 timestamp not null default '1800-01-01',
+  timer7 timestamp not null default '1800-01-01',
+  timech7 timestamp not null default '1800-01-01',
+  timessq7 timestamp not null default '1800-01-01',
+  time7s timestamp not null default '1800-01-01',
+  timeofer7 timestamp not null default '1800-01-01',
+  time7i timestamp not null default '1800-01-01',
+  expectedBreak timestamp not null default '1800-01-01',
+  timessc7 timestamp not null default '1800-01-01',
+  timessf7 timestamp not null default '1800-01-01',
+  breakPercent int not null default 0, expectedBreakMinutes int not null default 0,
+  hoursPackagesAplications boolean not null default false, exceptionsOfTheDay boolean not null default false,
+  extraHoursText varchar(10), textColor varchar(50), backColor varchar(50),
+  textTypeAbsence text, colorTypeAbsence text, abbreviationTypeAbsence text, absenceCountInScheduleDayTypeAbsence text,
+  startDay timestamp not null default '1800-01-01',
+  endDay timestamp not null default '1800-01-01',
+  calculateNightWorkWhenNoExitBreak timestamp not null default '1800-01-01',
+  extraHoursManual boolean not null default false,
+  extraHoursManualValue timestamp not null default '1800-01-01',
+  movimentsToApprove boolean not null default false, absencesToApprove boolean not null default false,
+  vacationsToApprove boolean not null default false, hoursPackageToApprove boolean not null default false,
+  isHoliday boolean not null default false
 );
+create table workResumeExtraHours (
+  idWorkResumeExtraHours varchar(36) primary key default gen_random_uuid()::varchar,
+  idWorkResume varchar(36) references workResume on delete cascade,
+  extraStart timestamp not null, extraEnd timestamp not null, extraTime timestamp not null, approved boolean not null default false
+);
+
+-- extra hours: the types of a country and of an employee, and the hours booked per employee and day
+create table typeExtraHoursByCountry (
+  idTypeExtraHoursByCountry varchar(36) primary key default gen_random_uuid()::varchar,
+  idTypeExtraHours varchar(36) references typeExtraHours, idCountries varchar(36) references countries,
+  factor numeric not null default 0, numberHours int not null default 0
+);
+create table employeesTypeExtraHours (
+  idEmployees varchar(36) references employees, idTypeExtraHours varchar(36) references typeExtraHours,
+  factor numeric not null default 0, numberHours int not null default 0, primary key (idEmployees, idTypeExtraHours)
+);
+create table employeesExtraHours (
+  idEmployeesExtraHours varchar(36) primary key default gen_random_uuid()::varchar,
+  idEmployees varchar(36) references employees, date timestamp not null, quantity numeric not null,
+  idTypeExtraHours varchar(36) references typeExtraHours, idTypeExtraHoursByCountry varchar(36) references typeExtraHoursByCountry
+);
+
+-- requests waiting for approval
+create table vacations (idVacations varchar(36) primary key default gen_random_uuid()::varchar, idEmployees varchar(36) references employees, startDate date not null, endDate date not null, approved boolean not null default false);
+create table hoursPackage (idHoursPackage varchar(36) primary key default gen_random_uuid()::varchar, idEmployees varchar(36) references employees, date timestamp not null, hours numeric not null, approved boolean not null default false);
 
 -- fixed rows named by time.track.logic.Oids
 insert into systemAuditTypes (idSystemAuditTypes, name) values
@@ -295,6 +378,10 @@ insert into typeExtraHours (idTypeExtraHours, name) values
   ('b107c6f1-4bb6-4eb3-aa65-aef02be4cd5e', 'Day'),
   ('de2f6528-9377-4b1c-842e-a4d47c36ea10', 'FirstExtraHour'),
   ('e285e404-c2e1-48ca-aa38-dbed370eb046', 'Default');
+-- the factors of the extra-hour types (0 leaves a type out)
+update typeExtraHours set factor = case name when 'OnDayOff' then 1.5 when 'Holidays' then 2 when 'Saturdays' then 1.5 when 'Sundays' then 2
+  when 'UntilLimit' then 1.25 when 'AfterLimit' then 1.5 when 'Night' then 1.5 when 'Nocturnal' then 0.25 when 'WorkOnHolidays' then 1
+  when 'ThirdExtraHour' then 1.75 when 'SecondExtraHour' then 1.5 when 'FirstExtraHour' then 1.25 else 0 end;
 insert into workInformation (idWorkInformation, name) values
   ('a878aeb3-2f39-4e81-9718-33d7847dd149', 'Default'),
   ('3387b02e-fc21-4127-87ca-29a9324c8f97', 'ExtraHours');
@@ -333,4 +420,4 @@ insert into users (idUsers, username, password, idEmployees) values ('dd47d51d-8
 insert into usersFunctions (idUsers, idFunctions) select 'dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', idFunctions from functions;
 insert into usersDepartments (idUsers, idDepartments) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', '640911b0-1b3b-43ff-bad4-7d531c2b5ded');
 
-insert into parameters (name, value) values ('GmtTime', 'Europe/Lisbon');
+insert into parameters (name, value) values ('GmtTime', 'Europe/Lisbon'), ('ExtraHourNightShift', '22:00'), ('ExtraHourNightShiftEnd', '07:00');

@@ -354,5 +354,115 @@ namespace DataLayer
         {
             return dbSchedules.deleteProfileMonthScheduleID(idMonthSchedules);
         }
+
+        public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees)
+        {
+            return dbSchedules.GetWorkResume(startDate, endDate, idEmployees);
+        }
+
+        public string addWorkResume(string idEmployees, DateTime date, string idSchedules, bool onAbsences, bool onVacancies, bool changedSchedule, bool isento, DateTime expectedWorkHours, DateTime effectiveWorkHours, DateTime extraHours, string comments, string resumeInfo, bool late, bool fault, DateTime lateTime, bool existExceptions, DateTime expectedBreakTime, DateTime breakTime, int mealAllowance, int status, bool removeBreakHour, bool extraHoursAproved, string team, string teamLeader, DateTime fullEffectiveWorkHours, DateTime extraHoursUsed, DateTime moment1, DateTime moment2, DateTime moment3, DateTime moment4, DateTime moment5, DateTime moment6, DateTime moment7, DateTime moment8, DateTime moment9, DateTime moment10, DateTime time7, DateTime time7o, DateTime time7d, DateTime timeex7, DateTime timer7, DateTime timech7, DateTime timessq7, DateTime time7s, DateTime timeofer7, DateTime time7i, DateTime expectedBreak, DateTime timessc7, DateTime timessf7, int breakPercent, int expectedBreakMinutes, bool hoursPackagesAplications, bool exceptionsOfTheDay, string extraHoursText, string textColor, string backColor, string textTypeAbsence, string colorTypeAbsence, string abbreviationTypeAbsence, string absenceCountInScheduleDayTypeAbsence, DateTime startDay, DateTime endDay, DateTime calculateNightWorkWhenNoExitBreak, bool extraHoursManual, DateTime extraHoursManualValue, bool movimentsToApprove, bool absencesToApprove, bool vacationsToApprove, bool hoursPackageToApprove, bool isHoliday)
+        {
+            return dbSchedules.addWorkResume(idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, extraHoursAproved, team, teamLeader, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday);
+        }
+
+        public int changeWorkResume(string idWorkResume, string idEmployees, DateTime date, string idSchedules, bool onAbsences, bool onVacancies, bool changedSchedule, bool isento, DateTime expectedWorkHours, DateTime effectiveWorkHours, DateTime extraHours, string comments, string resumeInfo, bool late, bool fault, DateTime lateTime, bool existExceptions, DateTime expectedBreakTime, DateTime breakTime, int mealAllowance, int status, bool removeBreakHour, DateTime fullEffectiveWorkHours, DateTime extraHoursUsed, DateTime moment1, DateTime moment2, DateTime moment3, DateTime moment4, DateTime moment5, DateTime moment6, DateTime moment7, DateTime moment8, DateTime moment9, DateTime moment10, DateTime time7, DateTime time7o, DateTime time7d, DateTime timeex7, DateTime timer7, DateTime timech7, DateTime timessq7, DateTime time7s, DateTime timeofer7, DateTime time7i, DateTime expectedBreak, DateTime timessc7, DateTime timessf7, int breakPercent, int expectedBreakMinutes, bool hoursPackagesAplications, bool exceptionsOfTheDay, string extraHoursText, string textColor, string backColor, string textTypeAbsence, string colorTypeAbsence, string abbreviationTypeAbsence, string absenceCountInScheduleDayTypeAbsence, DateTime startDay, DateTime endDay, DateTime calculateNightWorkWhenNoExitBreak, bool extraHoursManual, DateTime extraHoursManualValue, bool movimentsToApprove, bool absencesToApprove, bool vacationsToApprove, bool hoursPackageToApprove, bool isHoliday)
+        {
+            return dbSchedules.changeWorkResume(idWorkResume, idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday);
+        }
+
+        public int delWorkResume(string idWorkResume)
+        {
+            return dbSchedules.delWorkResume(idWorkResume);
+        }
+
+        public DataTable GetWorkResumeExtraHoursDetails(string idWorkResume)
+        {
+            return dbSchedules.GetWorkResumeExtraHoursDetails(idWorkResume);
+        }
+
+        public int AddWorkResumeExtraHours(string idWorkResume, DateTime extraStart, DateTime extraEnd, DateTime extraTime, bool approved)
+        {
+            return dbSchedules.AddWorkResumeExtraHours(idWorkResume, extraStart, extraEnd, extraTime, approved);
+        }
+
+        public int DeleteWorkResumeExtraHoursById(string idWorkResumeExtraHours)
+        {
+            return dbSchedules.DeleteWorkResumeExtraHoursById(idWorkResumeExtraHours);
+        }
+
+        public int DeleteWorkResumeExtraHours(string idWorkResume)
+        {
+            return dbSchedules.DeleteWorkResumeExtraHours(idWorkResume);
+        }
+
+        public DataTable GetEmployeeScheduleFromLastSevenDays(string idEmployees, DateTime date)
+        {
+            return dbSchedules.GetEmployeeScheduleFromLastSevenDays(idEmployees, date);
+        }
+
+        public DataTable GetAllTypeExtraHours()
+        {
+            return dbEmployees.GetAllTypeExtraHours();
+        }
+
+        public DataTable GetTypeExtraHoursByCountry(string idCountry)
+        {
+            return dbEmployees.GetTypeExtraHoursByCountry(idCountry);
+        }
+
+        public DataTable GetEmployeesTypeExtraHours(string idEmployees)
+        {
+            return dbEmployees.GetEmployeesTypeExtraHours(idEmployees);
+        }
+
+        public int AddExtraHours(DateTime date, string quantity, string idTypeExtraHours, string idEmployees, string idTypeExtraHoursByCountry)
+        {
+            return dbEmployees.AddExtraHours(date, quantity, idTypeExtraHours, idEmployees, idTypeExtraHoursByCountry);
+        }
+
+        public int DelExtraHoursFromEmployeeOnDate(string idEmployees, DateTime date, bool timeBeforeOrAfterScheduleAsDayOff)
+        {
+            return dbEmployees.DelExtraHoursFromEmployeeOnDate(idEmployees, date, timeBeforeOrAfterScheduleAsDayOff);
+        }
+
+        public DataSet GetEmployeeDatePeriodExtraHours(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbEmployees.GetEmployeeDatePeriodExtraHours(idEmployees, startDate, endDate);
+        }
+
+        public DataTable GetEmployeeAbsencesFromDate(string idEmployees, DateTime startDay, DateTime endDay, DateTime date, bool isento, bool includeNotApproved, bool includeSystemAbsences)
+        {
+            return dbEmployees.GetEmployeeAbsencesFromDate(idEmployees, startDay, endDay, date, isento, includeNotApproved, includeSystemAbsences);
+        }
+
+        public DataTable GetAbsencesToApproveAdminByDate(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbEmployees.GetAbsencesToApproveAdminByDate(idEmployees, startDate, endDate);
+        }
+
+        public DataTable GetVacationsToApproveAdminByDate(string idEmployees, DateTime date)
+        {
+            return dbEmployees.GetVacationsToApproveAdminByDate(idEmployees, date);
+        }
+
+        public DataTable GetHoursPackageToApprove(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return dbEmployees.GetHoursPackageToApprove(idEmployees, startDate, endDate);
+        }
+
+        public DataTable getEmployeesPackageHours(string idEmployees)
+        {
+            return dbEmployees.getEmployeesPackageHours(idEmployees);
+        }
+
+        public DataTable GetLastEmployeeMovimentsFromintervalToApproveAdmin(string idEmployees, DateTime startDate, DateTime endDate, string workCode)
+        {
+            return dbMoviments.GetLastEmployeeMovimentsFromintervalToApproveAdmin(idEmployees, startDate, endDate, workCode);
+        }
+
+        public int DelEmployeeAbsencesByReasons(string idEmployees, DateTime startDate, DateTime endDate, string listIdReasons)
+        {
+            return dbEmployees.DelEmployeeAbsencesByReasons(idEmployees, startDate, endDate, listIdReasons);
+        }
     }
 }

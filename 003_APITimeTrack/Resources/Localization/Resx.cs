@@ -164,5 +164,6 @@ namespace time.track.logic.Resources.Localization
         public static string AlternateWeeksFromOdd => ResourceManager.GetString("AlternateWeeksFromOdd", Culture);
         public static string AlternateWeeksFromEven => ResourceManager.GetString("AlternateWeeksFromEven", Culture);
         public static string IgnoreHolidays => ResourceManager.GetString("IgnoreHolidays", Culture);
+        public static string Vacations => ResourceManager.GetString("Vacations", Culture);
     }
 }

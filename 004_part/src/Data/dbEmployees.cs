@@ -14,7 +14,7 @@ namespace Data
 
         public DataTable getEmployee(string idEmployees, bool onlyEnabled)
         {
-            return db.Fill("select e.*, d.name as depName from employees e left join departments d on d.idDepartments = e.idDepartments where e.idEmployees = @p0 and (e.enabled or not @p1)", idEmployees, onlyEnabled);
+            return db.Fill("select e.*, e.idCountries as country, d.name as depName from employees e left join departments d on d.idDepartments = e.idDepartments where e.idEmployees = @p0 and (e.enabled or not @p1)", idEmployees, onlyEnabled);
         }
 
         // the enabled employees of the user's departments
@@ -167,6 +167,88 @@ namespace Data
         public int DelEmployeeAbsences(string idEmployeesAbsences)
         {
             return db.Execute("delete from employeesAbsences where idEmployeesAbsences = @p0", idEmployeesAbsences);
+        }
+
+        // Oids.oidTypeExtraHoursOnDayOff of time.track.logic, which builds on this part
+        private const string OnDayOff = "0a564f9e-3df5-4233-9642-11abd7d69b9e";
+
+        private const string TypeExtraHours = "select idTypeExtraHours, name, factor, numberHours from typeExtraHours";
+
+        public DataTable GetAllTypeExtraHours()
+        {
+            return db.Fill(TypeExtraHours + " order by name");
+        }
+
+        // the country's extra-hour types, with their factors and limits there
+        public DataTable GetTypeExtraHoursByCountry(string idCountry)
+        {
+            return db.Fill(@"select c.idTypeExtraHoursByCountry, t.idTypeExtraHours, t.name, c.factor, c.numberHours from typeExtraHoursByCountry c
+                join typeExtraHours t on t.idTypeExtraHours = c.idTypeExtraHours where c.idCountries = @p0 order by t.name", idCountry);
+        }
+
+        public DataTable GetEmployeesTypeExtraHours(string idEmployees)
+        {
+            return db.Fill(@"select t.idTypeExtraHours, t.name, et.factor, et.numberHours from employeesTypeExtraHours et
+                join typeExtraHours t on t.idTypeExtraHours = et.idTypeExtraHours where et.idEmployees = @p0 order by t.name", idEmployees);
+        }
+
+        // quantity: hours as a number text ("1.5" or "1,5"); idTypeExtraHoursByCountry "NULL" for none
+        public int AddExtraHours(DateTime date, string quantity, string idTypeExtraHours, string idEmployees, string idTypeExtraHoursByCountry)
+        {
+            return db.Execute(@"insert into employeesExtraHours (date, quantity, idTypeExtraHours, idEmployees, idTypeExtraHoursByCountry)
+                values (@p0::date, replace(@p1, ',', '.')::numeric, @p2, @p3, nullif(@p4, 'NULL'))", date, quantity, idTypeExtraHours, idEmployees, idTypeExtraHoursByCountry);
+        }
+
+        // the day's extra hours; with timeBeforeOrAfterScheduleAsDayOff, those the day put on the days off before and after it too
+        public int DelExtraHoursFromEmployeeOnDate(string idEmployees, DateTime date, bool timeBeforeOrAfterScheduleAsDayOff)
+        {
+            return db.Execute(@"delete from employeesExtraHours where idEmployees = @p0 and (date = @p1::date
+                or (@p2 and date in (@p1::date - 1, @p1::date + 1) and idTypeExtraHours = @p3))", idEmployees, date, timeBeforeOrAfterScheduleAsDayOff, OnDayOff);
+        }
+
+        public DataSet GetEmployeeDatePeriodExtraHours(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            var set = new DataSet();
+            set.Tables.Add(db.Fill("select * from employeesExtraHours where idEmployees = @p0 and date between @p1 and @p2 order by date", idEmployees, startDate, endDate));
+            return set;
+        }
+
+        // the absences of the day [startDay, endDay] (of the date for an exempt schedule) with their reason's attributes
+        public DataTable GetEmployeeAbsencesFromDate(string idEmployees, DateTime startDay, DateTime endDay, DateTime date, bool isento, bool includeNotApproved, bool includeSystemAbsences)
+        {
+            return db.Fill(@"select a.*, a.idReasons as idReason, r.name, r.abbreviation, r.backColor, r.textColor, r.differentColorsWhenMovements, r.backColorWhenMovements,
+                r.textColorWhenMovements, r.absenceTimeIsAddedToTheEffectiveHoursColumn, r.countInScheduleDay
+                from employeesAbsences a join reasons r on r.idReasons = a.idReasons
+                where a.idEmployees = @p0 and (case when @p4 then a.startDate <= @p3::date + 1 and a.endDate >= @p3::date else a.startDate <= @p2 and a.endDate >= @p1 end)
+                  and (a.approved or @p5) and (@p6 or not a.approvedBySystem) order by a.startDate", idEmployees, startDay, endDay, date, isento, includeNotApproved, includeSystemAbsences);
+        }
+
+        public DataTable GetAbsencesToApproveAdminByDate(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill(Absences + " and not approved order by startDate", idEmployees, startDate, endDate);
+        }
+
+        public DataTable GetVacationsToApproveAdminByDate(string idEmployees, DateTime date)
+        {
+            return db.Fill("select * from vacations where idEmployees = @p0 and @p1::date between startDate and endDate and not approved", idEmployees, date);
+        }
+
+        public DataTable GetHoursPackageToApprove(string idEmployees, DateTime startDate, DateTime endDate)
+        {
+            return db.Fill("select * from hoursPackage where idEmployees = @p0 and date between @p1 and @p2 and not approved", idEmployees, startDate, endDate);
+        }
+
+        // the employee's hour-package settings: name, value
+        public DataTable getEmployeesPackageHours(string idEmployees)
+        {
+            return db.Fill("select name, value from employeesPackageHours where idEmployees = @p0", idEmployees);
+        }
+
+        // the absences of the period for those reasons (comma-separated ids) that no person approved
+        public int DelEmployeeAbsencesByReasons(string idEmployees, DateTime startDate, DateTime endDate, string listIdReasons)
+        {
+            return db.Execute(@"delete from employeesAbsences where idEmployees = @p0 and startDate <= @p2 and endDate >= @p1
+                and idReasons = any(string_to_array(@p3, ',')) and (approvedBySystem or not approved)", idEmployees, startDate, endDate, listIdReasons);
         }
     }
 }

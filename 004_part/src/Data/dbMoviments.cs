@@ -126,5 +126,12 @@ namespace Data
                 where m.date between @p0 and @p1 and m.active and coalesce(m.latitude, '') not in ('', '0.0') and coalesce(m.longitude, '') not in ('', '0.0')
                 order by e.number, m.date", startDate, endDate);
         }
+
+        // the movements of the interval waiting for approval, with that work code ("" any)
+        public DataTable GetLastEmployeeMovimentsFromintervalToApproveAdmin(string idEmployees, DateTime startDate, DateTime endDate, string workCode)
+        {
+            return db.Fill("select * from moviments where idEmployees = @p0 and date between @p1 and @p2 and active and not approved and (@p3 = '' or workCode = @p3) order by date",
+                idEmployees, startDate, endDate, workCode);
+        }
     }
 }

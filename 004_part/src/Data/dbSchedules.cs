@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 
 namespace Data
@@ -194,6 +195,95 @@ namespace Data
         public int deleteProfileMonthScheduleID(string idMonthSchedules)
         {
             return db.Execute("delete from profileMonthSchedules where idMonthSchedules = @p0", idMonthSchedules);
+        }
+
+        private const string WorkResumeColumns = "idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, extraHoursAproved, team, teamLeader, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday";
+        private const string WorkResumeChangedColumns = "idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday";
+
+        // the work resumes of the period, with their extra hours in minutes (HoursExtra)
+        public DataTable GetWorkResume(DateTime startDate, DateTime endDate, string idEmployees)
+        {
+            return db.Fill(@"select *, (extract(hour from extraHours) * 60 + extract(minute from extraHours))::int as HoursExtra from workResume
+                where idEmployees = @p2 and date between @p0 and @p1 order by date", startDate, endDate, idEmployees);
+        }
+
+        // the new resume's id, or "-1"
+        public string addWorkResume(string idEmployees, DateTime date, string idSchedules, bool onAbsences, bool onVacancies, bool changedSchedule, bool isento, DateTime expectedWorkHours, DateTime effectiveWorkHours, DateTime extraHours, string comments, string resumeInfo, bool late, bool fault, DateTime lateTime, bool existExceptions, DateTime expectedBreakTime, DateTime breakTime, int mealAllowance, int status, bool removeBreakHour, bool extraHoursAproved, string team, string teamLeader, DateTime fullEffectiveWorkHours, DateTime extraHoursUsed, DateTime moment1, DateTime moment2, DateTime moment3, DateTime moment4, DateTime moment5, DateTime moment6, DateTime moment7, DateTime moment8, DateTime moment9, DateTime moment10, DateTime time7, DateTime time7o, DateTime time7d, DateTime timeex7, DateTime timer7, DateTime timech7, DateTime timessq7, DateTime time7s, DateTime timeofer7, DateTime time7i, DateTime expectedBreak, DateTime timessc7, DateTime timessf7, int breakPercent, int expectedBreakMinutes, bool hoursPackagesAplications, bool exceptionsOfTheDay, string extraHoursText, string textColor, string backColor, string textTypeAbsence, string colorTypeAbsence, string abbreviationTypeAbsence, string absenceCountInScheduleDayTypeAbsence, DateTime startDay, DateTime endDay, DateTime calculateNightWorkWhenNoExitBreak, bool extraHoursManual, DateTime extraHoursManualValue, bool movimentsToApprove, bool absencesToApprove, bool vacationsToApprove, bool hoursPackageToApprove, bool isHoliday)
+        {
+            try
+            {
+                return db.Scalar("insert into workResume (" + WorkResumeColumns + ") values (" + dbHelper.Parameters(0, 70) + ") returning idWorkResume",
+                    idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, extraHoursAproved, team, teamLeader, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday).ToString();
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error adding work resume of " + idEmployees, ex);
+                return "-1";
+            }
+        }
+
+        // 0, or -1 on failure
+        public int changeWorkResume(string idWorkResume, string idEmployees, DateTime date, string idSchedules, bool onAbsences, bool onVacancies, bool changedSchedule, bool isento, DateTime expectedWorkHours, DateTime effectiveWorkHours, DateTime extraHours, string comments, string resumeInfo, bool late, bool fault, DateTime lateTime, bool existExceptions, DateTime expectedBreakTime, DateTime breakTime, int mealAllowance, int status, bool removeBreakHour, DateTime fullEffectiveWorkHours, DateTime extraHoursUsed, DateTime moment1, DateTime moment2, DateTime moment3, DateTime moment4, DateTime moment5, DateTime moment6, DateTime moment7, DateTime moment8, DateTime moment9, DateTime moment10, DateTime time7, DateTime time7o, DateTime time7d, DateTime timeex7, DateTime timer7, DateTime timech7, DateTime timessq7, DateTime time7s, DateTime timeofer7, DateTime time7i, DateTime expectedBreak, DateTime timessc7, DateTime timessf7, int breakPercent, int expectedBreakMinutes, bool hoursPackagesAplications, bool exceptionsOfTheDay, string extraHoursText, string textColor, string backColor, string textTypeAbsence, string colorTypeAbsence, string abbreviationTypeAbsence, string absenceCountInScheduleDayTypeAbsence, DateTime startDay, DateTime endDay, DateTime calculateNightWorkWhenNoExitBreak, bool extraHoursManual, DateTime extraHoursManualValue, bool movimentsToApprove, bool absencesToApprove, bool vacationsToApprove, bool hoursPackageToApprove, bool isHoliday)
+        {
+            try
+            {
+                db.Execute("update workResume set (" + WorkResumeChangedColumns + ") = (" + dbHelper.Parameters(1, 67) + ") where idWorkResume = @p0",
+                    idWorkResume, idEmployees, date, idSchedules, onAbsences, onVacancies, changedSchedule, isento, expectedWorkHours, effectiveWorkHours, extraHours, comments, resumeInfo, late, fault, lateTime, existExceptions, expectedBreakTime, breakTime, mealAllowance, status, removeBreakHour, fullEffectiveWorkHours, extraHoursUsed, moment1, moment2, moment3, moment4, moment5, moment6, moment7, moment8, moment9, moment10, time7, time7o, time7d, timeex7, timer7, timech7, timessq7, time7s, timeofer7, time7i, expectedBreak, timessc7, timessf7, breakPercent, expectedBreakMinutes, hoursPackagesAplications, exceptionsOfTheDay, extraHoursText, textColor, backColor, textTypeAbsence, colorTypeAbsence, abbreviationTypeAbsence, absenceCountInScheduleDayTypeAbsence, startDay, endDay, calculateNightWorkWhenNoExitBreak, extraHoursManual, extraHoursManualValue, movimentsToApprove, absencesToApprove, vacationsToApprove, hoursPackageToApprove, isHoliday);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error changing work resume " + idWorkResume, ex);
+                return -1;
+            }
+        }
+
+        // 0, or -1 on failure
+        public int delWorkResume(string idWorkResume)
+        {
+            try
+            {
+                db.Execute("delete from workResume where idWorkResume = @p0", idWorkResume);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                time.track.utils.Shared.Log.Error("Error deleting work resume " + idWorkResume, ex);
+                return -1;
+            }
+        }
+
+        // the resume's extra-hour intervals, each with toDelete 1 until the caller keeps it
+        public DataTable GetWorkResumeExtraHoursDetails(string idWorkResume)
+        {
+            return db.Fill("select *, 1 as toDelete from workResumeExtraHours where idWorkResume = @p0 order by extraStart", idWorkResume);
+        }
+
+        public int AddWorkResumeExtraHours(string idWorkResume, DateTime extraStart, DateTime extraEnd, DateTime extraTime, bool approved)
+        {
+            return db.Execute("insert into workResumeExtraHours (idWorkResume, extraStart, extraEnd, extraTime, approved) values (@p0, @p1, @p2, @p3, @p4)",
+                idWorkResume, extraStart, extraEnd, extraTime, approved);
+        }
+
+        public int DeleteWorkResumeExtraHoursById(string idWorkResumeExtraHours)
+        {
+            return db.Execute("delete from workResumeExtraHours where idWorkResumeExtraHours = @p0", idWorkResumeExtraHours);
+        }
+
+        public int DeleteWorkResumeExtraHours(string idWorkResume)
+        {
+            return db.Execute("delete from workResumeExtraHours where idWorkResume = @p0", idWorkResume);
+        }
+
+        // the schedule ids of the seven days up to date (day7 is date), "no schedule" where the profile plans none
+        public DataTable GetEmployeeScheduleFromLastSevenDays(string idEmployees, DateTime date)
+        {
+            return db.Fill(@"select " + string.Join(", ", System.Linq.Enumerable.Range(1, 7).Select(i => "max(case when n = " + i + " then s end) as day" + i)) + @"
+                from (select n, coalesce((array[m.day1, m.day2, m.day3, m.day4, m.day5, m.day6, m.day7, m.day8, m.day9, m.day10, m.day11, m.day12, m.day13, m.day14, m.day15, m.day16, m.day17, m.day18, m.day19, m.day20, m.day21, m.day22, m.day23, m.day24, m.day25, m.day26, m.day27, m.day28, m.day29, m.day30, m.day31])[extract(day from d)::int], @p2) as s
+                  from generate_series(1, 7) n cross join lateral (select @p1::date - (7 - n) as d) x
+                  join employees e on e.idEmployees = @p0
+                  left join profileMonthSchedules p on p.idProfile = e.idProfile and p.year = extract(year from d) and p.month = extract(month from d)
+                  left join monthSchedules m on m.idMonthSchedules = p.idMonthSchedules) t", idEmployees, date, NoSchedule);
         }
     }
 }

@@ -50,6 +50,75 @@ namespace time.track.logic
 
         public bool AutomaticApproveSystemFaults { get; set; }
 
+        // the work resume and its extra hours
+        public bool AbsenceInNotFullWork { get; set; }
+        public bool AddAbsenceIfBreakLongerThanDuration { get; set; }
+        public bool AddAbsenceIfNoBreakMovements { get; set; }
+        public bool AddAbsencesAndExtraHoursInExemptSchedules { get; set; }
+        public bool AllWorkingTimeOutsideTheSchedulePeriodIsConsideredExtraHours { get; set; }
+        public bool ApprovalExtraHoursRequired { get; set; }
+        public bool BreakCountToLateTime { get; set; }
+        public bool CompensatoryBreakCalculatedThroughRestHoursBetweenShifts { get; set; }
+        public bool DiscountOneHourDinnerAfter20h { get; set; }
+        public bool ExtraHoursDiscountTolerancePeriod { get; set; }
+        public bool ExtraHoursOnHolidaysGoesNormal { get; set; }
+        public bool ExtraHoursOnSaturdayGoesNormal { get; set; }
+        public bool ExtraHoursOnSundayGoesNormal { get; set; }
+        public bool FaultInCaseOfLateEntryOrEarlyExit { get; set; }
+        public bool FaultInCaseOfLateEntryOrEarlyExitBreaks { get; set; }
+        public bool FaultInCaseOfMissingFixedSchedule { get; set; }
+        public bool FullEffectiveHours { get; set; }
+        public bool HiddeExtraHours { get; set; }
+        public bool HolidayAsNormalDayIfEmployeeHasSchedule { get; set; }
+        public bool HourPackageNotCountNightWork { get; set; }
+        public bool HourPackageShowExtraHours { get; set; }
+        public bool IgnoreExtraHours { get; set; }
+        public bool RoundExtraHours { get; set; }
+        public bool RoundExtraHoursUp { get; set; }
+        public bool RoundParamExtraHours { get; set; }
+        public bool TimeBeforeOrAfterScheduleAsDayOff { get; set; }
+        public bool ToleranceCountToLateEntry { get; set; }
+        public bool UseHourPackage { get; set; }
+        public bool VacationsDifferentColorsWhenMovements { get; set; }
+
+        // hours
+        public int MaxExtraHoursWorkDays { get; set; }
+        public int MaxExtraHoursNotWorkDays { get; set; }
+        public int MaxExtraHoursWeek { get; set; }
+        public int MaxExtraHoursMonth { get; set; }
+        public int MaxExtraHoursYear { get; set; }
+
+        // minutes
+        public int MaxLateMonth { get; set; }
+        public int MinExtraHoursWorkDays { get; set; }
+        public int ValueToDiscountFromExtraHours { get; set; }
+        public int MaxAbsencesWorkDays { get; set; }
+        public int ToleranceNightWork { get; set; }
+        public int MinimumWokTimeToCountMeal { get; set; }
+        public int MinimumWokTimeOnDayOffToCountMeal { get; set; }
+        public double MinTimeForExtraHours { get; set; }
+
+        // the night window of the extra hours
+        public DateTime ExtraHourNightShift { get; set; }
+        public DateTime ExtraHourNightShiftEnd { get; set; }
+
+        // the days the hour package is used on: "1" (Sunday) to "7", "8" holidays
+        public string HourPackageDayToUse { get; set; } = "";
+
+        // colours of the work resume
+        public string VacationsBackColorWhenMovements { get; set; } = "";
+        public string VacationsTextColorWhenMovements { get; set; } = "";
+        public string VacationsBackColor { get; set; } = "";
+        public string VacationsTextColor { get; set; } = "";
+        public string HolidaysBackColor { get; set; } = "";
+        public string HolidaysTextColor { get; set; } = "";
+        public string WeekendsBackColor { get; set; } = "";
+        public string WeekendsTextColor { get; set; } = "";
+        public string ExceptionsBackColor { get; set; } = "";
+        public string ExceptionsTextColor { get; set; } = "";
+        public string ApprovalsBackColor { get; set; } = "";
+        public string ApprovalsTextColor { get; set; } = "";
+
         // the months' names in the user's language, January first
         public string[] Months => CultureInfo.CurrentUICulture.DateTimeFormat.MonthNames.Take(12).ToArray();
 
@@ -74,6 +143,12 @@ namespace time.track.logic
                 if (property != null && property.CanWrite)
                     property.SetValue(this, ConvertValue(row["value"].ToString(), property.PropertyType));
             }
+        }
+
+        // "1" or "true"
+        public bool ConvertStringToBoolean(string value)
+        {
+            return (bool)ConvertValue(value, typeof(bool));
         }
 
         // the value of a parameter row (name, value), global or an employee's, as a flag: "1" or "true"

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using time.track.logic.Resources.Localization;
 
@@ -25,6 +27,35 @@ namespace time.track.logic
         public static int GetWeekCalc(DateTime date)
         {
             return CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(date, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+        }
+
+        // as DataTable.Select reads a date
+        public static string DateTimeToString(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        public static string DateTimeToStringOnlyHourAbbreviated(DateTime date)
+        {
+            return date.ToString("HH:mm", CultureInfo.InvariantCulture);
+        }
+
+        public static bool IsWeekend(DateTime date)
+        {
+            return date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday;
+        }
+
+        // one text for the day's absences (rows of GetEmployeeAbsencesFromDate), "; " between them: their reasons' names,
+        // or colours, or abbreviations, or whether each counts in the schedule's day
+        public static string BuildAbsenceInfo(DataTable absences, bool color, bool abbreviation, bool countInScheduleDay)
+        {
+            var texts = new List<string>();
+            if (absences != null)
+            {
+                foreach (DataRow row in absences.Rows)
+                    texts.Add((color ? row["backColor"] : abbreviation ? row["abbreviation"] : countInScheduleDay ? row["countInScheduleDay"] : row["name"]).ToString());
+            }
+            return string.Join("; ", texts);
         }
     }
 }

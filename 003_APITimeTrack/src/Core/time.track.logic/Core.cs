@@ -5,7 +5,6 @@ using logic = time.track.logic;
 using System.Diagnostics;
 using System.Net.Http.Json;
 using System.Drawing.Imaging;
-using CSJ2K;
 
 namespace time.track.logic
 {

@@ -1,4 +1,3 @@
-using DevExpress.XtraReports.UI;
 using log4net;
 using log4net.Repository.Hierarchy;
 using Newtonsoft.Json;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Runtime.Remoting.Messaging;
 using System.Security.Permissions;
-using time.track.logic.Properties;
 using time.track.utils;
 
 namespace time.track.logic
