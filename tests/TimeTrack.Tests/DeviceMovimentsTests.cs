@@ -12,23 +12,13 @@ namespace TimeTrack.Tests
         private static readonly Data.dbHelper Db = PortalClient.Db;
         private static readonly DateTime Day = new DateTime(2026, 3, 4);
 
-        // a new employee whose profile plans a 09:00-18:00 schedule on Day
-        private static string Employee(int number, out string idSchedule)
-        {
-            string profile = Db.Scalar("insert into profiles (name) values ('P' || @p0) returning idProfile", number).ToString();
-            idSchedule = Db.Scalar("insert into schedules (name, entryHour, exitHour) values ('09-18 ' || @p0, '1900-01-01 09:00', '1900-01-01 18:00') returning idSchedules", number).ToString();
-            string month = Db.Scalar("insert into monthSchedules (day4) values (@p0) returning idMonthSchedules", idSchedule).ToString();
-            Db.Execute("insert into profileMonthSchedules values (@p0, 2026, 3, @p1)", profile, month);
-            return Db.Scalar("insert into employees (number, name, idProfile) values (@p0, 'Operador ' || @p0, @p1) returning idEmployees", number, profile).ToString();
-        }
-
         private static DataRow Moviment(string idEmployee, DateTime date) => Db.Fill("select * from moviments where idEmployees = @p0 and date = @p1", idEmployee, date).Rows[0];
 
         [Fact]
         public void AddMoveStoresTheMovementOnceWithItsTypeAndFlags()
         {
             var logic = PortalClient.Logic;
-            string employee = Employee(201, out string schedule);
+            string employee = PortalClient.Employee(201, Day, out string schedule);
             DateTime date = Day.AddHours(9);
             Assert.NotEqual("-1", logic.Core.addMove(date, employee, "Operador 201", schedule, Oids.oidMovimentsTypeEntryWork, Oids.oidDevices, "", "test", "0", 0));
             DataRow row = Moviment(employee, date);
@@ -42,7 +32,7 @@ namespace TimeTrack.Tests
         public void DeviceDecidesTimeOrAccess()
         {
             var logic = PortalClient.Logic;
-            string employee = Employee(202, out string schedule);
+            string employee = PortalClient.Employee(202, Day, out string schedule);
             string door = Db.Scalar("insert into devices (name, type, isAccessDevice, isTimeDevice) values ('Porta', @p0, true, false) returning idDevices", Oids.oidDevicesType).ToString();
             logic.Core.addMove(Day.AddHours(7), employee, "Operador 202", schedule, Oids.oidMovimentsTypeEntryWork, door, "", "test", "0", 0);
             Assert.Equal(new object[] { false, true }, new[] { Moviment(employee, Day.AddHours(7))["checkWorkSchedule"], Moviment(employee, Day.AddHours(7))["checkAccess"] });
@@ -63,7 +53,7 @@ namespace TimeTrack.Tests
             try
             {
                 var logic = PortalClient.Logic;
-                string employee = Employee(207, out _);
+                string employee = PortalClient.Employee(207, Day, out _);
                 string id = logic.Core.addMove(DateTime.Now.AddSeconds(-5), employee, "Operador 207", Oids.oidSchedules, Oids.oidMovimentsTypeEntryExtraHours, Oids.oidDevices, "", "test", "0", 0);
                 Assert.Contains(employee, logic.Core.EmployeesEXTRAHOURS.ToArray());
                 Assert.Equal(Oids.oidExceptionTypeExtraHours, Db.Scalar("select idExceptionTypes from exceptions where idMoviments = @p0", id));
@@ -77,7 +67,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void WorkCodeOfAReasonJustifiesTheLateEntry()
         {
-            string employee = Employee(203, out string schedule);
+            string employee = PortalClient.Employee(203, Day, out string schedule);
             string reason = Db.Scalar("insert into reasons (code, name) values ('15', 'Consulta médica') returning idReasons").ToString();
             PortalClient.Logic.Core.addMove(Day.AddHours(10.5), employee, "Operador 203", schedule, Oids.oidMovimentsTypeEntryWork, Oids.oidDevices, "", "test", "15", 0);
             DataRow absence = Db.Fill("select * from employeesAbsences where idEmployees = @p0", employee).Rows[0];
@@ -86,10 +76,22 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
+        public void DeviceEventIsLoggedAndTypedByItsPlaceInTheDay()
+        {
+            var logic = PortalClient.Logic;
+            string employee = PortalClient.Employee(208, Day, out _);
+            foreach (double hour in new[] { 9.0, 13.0, 14.0, 19.0, 20.0 })
+                logic.Core.NewMoviment(Oids.oidDevices, 1, Day.AddHours(hour), 208, 0, false, "0", false, -1, employee, "Operador 208", Day, Day, Day.AddDays(1).AddSeconds(-1));
+            Assert.Equal(new[] { Oids.oidMovimentsTypeEntryWork, Oids.oidMovimentsTypeExitWork, Oids.oidMovimentsTypeEntryAfterBreak, Oids.oidMovimentsTypeExitWork, Oids.oidMovimentsTypeEntryExtraHours },
+                new[] { 9.0, 13.0, 14.0, 19.0, 20.0 }.Select(hour => Moviment(employee, Day.AddHours(hour))["movimentType"].ToString()));
+            Assert.Equal(5L, Db.Scalar("select count(*) from movimentsLog where idEmployees = @p0 and enrollNumber = 208", employee));
+        }
+
+        [Fact]
         public void RecalcCorrectsTypesButLeavesHandClassifiedMovements()
         {
             var logic = PortalClient.Logic;
-            string employee = Employee(204, out _);
+            string employee = PortalClient.Employee(204, Day, out _);
             foreach (var (hour, hand) in new[] { (9.0, false), (13.0, false), (14.0, true), (18.0, false) })
                 logic.DbMethods.addMoviment(Day.AddHours(hour), employee, hand ? Oids.oidMovimentsTypeExitWork : Oids.oidMovimentsTypeEntryWork, Oids.oidDevices, "", Oids.oidUsers, "",
                     "0", "", "", true, true, false, true, 0, hand, "");
@@ -105,7 +107,7 @@ namespace TimeTrack.Tests
             try
             {
                 var logic = PortalClient.Logic;
-                string employee = Employee(205, out _);
+                string employee = PortalClient.Employee(205, Day, out _);
                 logic.DbMethods.addMoviment(Day.AddHours(12), employee, Oids.oidMovimentsTypeEntryWork, Oids.oidDevices, "", Oids.oidUsers, "", "0", "", "", true, true, false, true, 0, false, "");
                 DataTable last = Db.Fill("select @p0::timestamp as date", Day.AddHours(10));
                 Assert.True(logic.Core.IgnoreMinInterval(employee, Day.AddHours(10).AddSeconds(30), last));
@@ -121,7 +123,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void BreakLongerThanItsDurationAddsAFaultAndMarksTheMovements()
         {
-            string employee = Employee(206, out string schedule);
+            string employee = PortalClient.Employee(206, Day, out string schedule);
             DataTable breaks = Db.Fill("select true as proccessTimeAndMovs, '1900-01-01 12:00'::timestamp as exitHour, '1900-01-01 14:00'::timestamp as entryHour, '1900-01-01'::timestamp as startEntryHour, '1900-01-01 01:00'::timestamp as duration");
             var moviments = new DataTable();
             moviments.Columns.Add("date", typeof(DateTime));

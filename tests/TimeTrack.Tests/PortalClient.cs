@@ -20,6 +20,19 @@ namespace TimeTrack.Tests
 
         public static Data.dbHelper Db => new Data.dbHelper(Environment.GetEnvironmentVariable("TIMETRACK_DB"));
 
+        // a new employee whose profile plans on day a 09:00-18:00 schedule of 8 h with a 13:00-14:00 break of 1 h
+        public static string Employee(int number, DateTime day, out string idSchedule)
+        {
+            string profile = Db.Scalar("insert into profiles (name) values ('P' || @p0) returning idProfile", number).ToString();
+            idSchedule = Db.Scalar(@"insert into schedules (name, entryHour, exitHour, minWorkHours) values ('09-18 ' || @p0, '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 08:00')
+                returning idSchedules", number).ToString();
+            Db.Execute("insert into schedulesBreaks (idSchedules, breakType, exitHour, entryHour, duration) values (@p0, 'Almoço', '1900-01-01 13:00', '1900-01-01 14:00', '1900-01-01 01:00')", idSchedule);
+            string month = Db.Scalar("insert into monthSchedules (day" + day.Day + ") values (@p0) returning idMonthSchedules", idSchedule).ToString();
+            Db.Execute("insert into profileMonthSchedules values (@p0, @p1, @p2, @p3)", profile, day.Year, day.Month, month);
+            return Db.Scalar("insert into employees (number, name, idProfile, idCountries) values (@p0, 'Operador ' || @p0, @p1, @p2) returning idEmployees",
+                number, profile, time.track.logic.Oids.oidCountry).ToString();
+        }
+
         private string Read(HttpResponseMessage response)
         {
             LastUrl = response.RequestMessage.RequestUri.PathAndQuery;

@@ -13,17 +13,6 @@ namespace TimeTrack.Tests
         private static readonly Data.dbHelper Db = PortalClient.Db;
         private static readonly DateTime Day = new DateTime(2026, 4, 8);
 
-        private static string Employee(int number, out string idSchedule)
-        {
-            string profile = Db.Scalar("insert into profiles (name) values ('R' || @p0) returning idProfile", number).ToString();
-            idSchedule = Db.Scalar(@"insert into schedules (name, entryHour, exitHour, minWorkHours) values ('Dia ' || @p0, '1900-01-01 09:00', '1900-01-01 18:00', '1900-01-01 08:00')
-                returning idSchedules", number).ToString();
-            Db.Execute("insert into schedulesBreaks (idSchedules, breakType, exitHour, entryHour, duration) values (@p0, 'Almoço', '1900-01-01 13:00', '1900-01-01 14:00', '1900-01-01 01:00')", idSchedule);
-            string month = Db.Scalar("insert into monthSchedules (day8) values (@p0) returning idMonthSchedules", idSchedule).ToString();
-            Db.Execute("insert into profileMonthSchedules values (@p0, 2026, 4, @p1)", profile, month);
-            return Db.Scalar("insert into employees (number, name, idProfile, idCountries) values (@p0, 'Técnico ' || @p0, @p1, @p2) returning idEmployees", number, profile, Oids.oidCountry).ToString();
-        }
-
         // the day's movements (entry, exit to break, entry from break, exit) stored and the day computed with the given parameters
         private static bool SaveDay(string idEmployee, string idSchedule, DateTime day, double[] hours, params string[] parameters)
         {
@@ -61,7 +50,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void NormalDayStoresOneResumeWithItsHours()
         {
-            string employee = Employee(401, out string schedule);
+            string employee = PortalClient.Employee(401, Day, out string schedule);
             Assert.True(SaveDay(employee, schedule, Day, new[] { 9.0, 13.0, 14.0, 18.0 }));
             DataRow resume = Db.Fill("select * from workResume where idEmployees = @p0", employee).Rows.Cast<DataRow>().Single();
             Assert.Equal(new object[] { schedule, "08:00", "08:00", "01:00", "00:00", false, false },
@@ -75,7 +64,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void LateEntryAddsALateAbsenceWhenTheParameterAsks()
         {
-            string employee = Employee(402, out string schedule);
+            string employee = PortalClient.Employee(402, Day, out string schedule);
             SaveDay(employee, schedule, Day, new[] { 9.5, 13.0, 14.0, 18.0 });
             Assert.Equal("", Absences(employee));
             Db.Execute("delete from workResume where idEmployees = @p0; delete from moviments where idEmployees = @p0", employee);
@@ -86,7 +75,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void BreakLongerThanItsDurationAddsAFaultWhenTheParameterAsks()
         {
-            string employee = Employee(403, out string schedule);
+            string employee = PortalClient.Employee(403, Day, out string schedule);
             SaveDay(employee, schedule, Day, new[] { 9.0, 13.0, 14.5, 18.5 }, "AddAbsenceIfBreakLongerThanDuration");
             Assert.Equal("Falta 14:00-14:30", Absences(employee));
         }
@@ -94,12 +83,12 @@ namespace TimeTrack.Tests
         [Fact]
         public void ExtraHoursAfterTheExitAreSplitByType()
         {
-            string employee = Employee(404, out string schedule);
+            string employee = PortalClient.Employee(404, Day, out string schedule);
             SaveDay(employee, schedule, Day, new[] { 9.0, 13.0, 14.0, 23.0 });
             Assert.Equal("05:00", Db.Scalar("select extraHoursText from workResume where idEmployees = @p0", employee));
             Assert.Equal("FirstExtraHour 1, Night 1, Nocturnal 1, SecondExtraHour 1, ThirdExtraHour 2", ExtraHours(employee));
 
-            string dayOff = Employee(405, out _);
+            string dayOff = PortalClient.Employee(405, Day, out _);
             SaveDay(dayOff, Oids.oidSchedules, Day, new[] { 9.0, 13.0, 14.0, 18.0 });
             Assert.Equal("OnDayOff 8", ExtraHours(dayOff));
         }
@@ -107,7 +96,7 @@ namespace TimeTrack.Tests
         [Fact]
         public void DayInTheFutureIsNotSaved()
         {
-            string employee = Employee(406, out string schedule);
+            string employee = PortalClient.Employee(406, Day, out string schedule);
             Assert.False(SaveDay(employee, schedule, DateTime.Today.AddDays(2), new[] { 9.0, 13.0, 14.0, 18.0 }));
             Assert.Equal(0L, Db.Scalar("select count(*) from workResume where idEmployees = @p0", employee));
         }
