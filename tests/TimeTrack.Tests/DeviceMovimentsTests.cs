@@ -103,16 +103,17 @@ namespace TimeTrack.Tests
         [Fact]
         public void MovementsWithinTimeBetweenMovsAreIgnored()
         {
-            Db.Execute("insert into parameters (name, value) values ('TimeBetweenMovs', '60') on conflict (name) do update set value = excluded.value");
+            Db.Execute("insert into parameters (name, value) values ('TimeBetweenMovs', '120') on conflict (name) do update set value = excluded.value");
             try
             {
                 var logic = PortalClient.Logic;
                 string employee = PortalClient.Employee(205, Day, out _);
-                logic.DbMethods.addMoviment(Day.AddHours(12), employee, Oids.oidMovimentsTypeEntryWork, Oids.oidDevices, "", Oids.oidUsers, "", "0", "", "", true, true, false, true, 0, false, "");
-                DataTable last = Db.Fill("select @p0::timestamp as date", Day.AddHours(10));
-                Assert.True(logic.Core.IgnoreMinInterval(employee, Day.AddHours(10).AddSeconds(30), last));
-                Assert.False(logic.Core.IgnoreMinInterval(employee, Day.AddHours(11), last));
-                Assert.True(logic.Core.IgnoreMinInterval(employee, Day.AddHours(12).AddSeconds(-30), last));
+                Func<double, string> send = hour => logic.Core.NewMoviment(Oids.oidDevices, 1, Day.AddHours(hour), 205, 0, false, "0", false, -1, employee, "Operador 205", Day, Day, Day.AddDays(1).AddSeconds(-1));
+                Assert.NotEqual("-1", send(9));
+                Assert.Equal("-1", send(9 + 60 / 3600.0));
+                Assert.NotEqual("-1", send(10));
+                Assert.Equal("-1", send(10 - 60 / 3600.0));
+                Assert.Equal(2L, Db.Scalar("select count(*) from moviments where idEmployees = @p0", employee));
             }
             finally
             {

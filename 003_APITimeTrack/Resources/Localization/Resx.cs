@@ -15,7 +15,6 @@ namespace time.track.logic.Resources.Localization
         public static string Password => ResourceManager.GetString("Password", Culture);
         public static string Enter => ResourceManager.GetString("Enter", Culture);
         public static string InvalidUsernameOrPassword => ResourceManager.GetString("InvalidUsernameOrPassword", Culture);
-        public static string SessionExpired => ResourceManager.GetString("SessionExpired", Culture);
         public static string SessionEnded => ResourceManager.GetString("SessionEnded", Culture);
         public static string Dashboard => ResourceManager.GetString("Dashboard", Culture);
         public static string Configurations => ResourceManager.GetString("Configurations", Culture);
@@ -35,11 +34,8 @@ namespace time.track.logic.Resources.Localization
         public static string ZonesUpdatingError => ResourceManager.GetString("ZonesUpdatingError", Culture);
         public static string ZonesUpdatingSuccess => ResourceManager.GetString("ZonesUpdatingSuccess", Culture);
         public static string BreakType => ResourceManager.GetString("BreakType", Culture);
-        public static string ChangeZone => ResourceManager.GetString("ChangeZone", Culture);
-        public static string ChangedField => ResourceManager.GetString("ChangedField", Culture);
         public static string Consult => ResourceManager.GetString("Consult", Culture);
         public static string NewZone => ResourceManager.GetString("NewZone", Culture);
-        public static string ViewPage => ResourceManager.GetString("ViewPage", Culture);
         public static string ActualPosition => ResourceManager.GetString("ActualPosition", Culture);
         public static string AlreadyHaveAMovementWithinTheGracePeriod => ResourceManager.GetString("AlreadyHaveAMovementWithinTheGracePeriod", Culture);
         public static string EntryBreak => ResourceManager.GetString("EntryBreak", Culture);
@@ -60,8 +56,6 @@ namespace time.track.logic.Resources.Localization
         public static string Abbreviation => ResourceManager.GetString("Abbreviation", Culture);
         public static string ActiveM => ResourceManager.GetString("ActiveM", Culture);
         public static string Code => ResourceManager.GetString("Code", Culture);
-        public static string DailyPlanChanged => ResourceManager.GetString("DailyPlanChanged", Culture);
-        public static string DailyPlanCreated => ResourceManager.GetString("DailyPlanCreated", Culture);
         public static string Daybefore => ResourceManager.GetString("Daybefore", Culture);
         public static string EntryHour => ResourceManager.GetString("EntryHour", Culture);
         public static string ExemptOfSchedule => ResourceManager.GetString("ExemptOfSchedule", Culture);
@@ -69,10 +63,6 @@ namespace time.track.logic.Resources.Localization
         public static string ExitHour => ResourceManager.GetString("ExitHour", Culture);
         public static string FixPeriod => ResourceManager.GetString("FixPeriod", Culture);
         public static string FixPeriod2 => ResourceManager.GetString("FixPeriod2", Culture);
-        public static string FixPeriod2Begin => ResourceManager.GetString("FixPeriod2Begin", Culture);
-        public static string FixPeriod2End => ResourceManager.GetString("FixPeriod2End", Culture);
-        public static string FixPeriodBegin => ResourceManager.GetString("FixPeriodBegin", Culture);
-        public static string FixPeriodEnd => ResourceManager.GetString("FixPeriodEnd", Culture);
         public static string IgnoreBreakHours => ResourceManager.GetString("IgnoreBreakHours", Culture);
         public static string MaximumOfEmployees => ResourceManager.GetString("MaximumOfEmployees", Culture);
         public static string MinimumOfEmployees => ResourceManager.GetString("MinimumOfEmployees", Culture);
@@ -152,12 +142,6 @@ namespace time.track.logic.Resources.Localization
         public static string ErrorAddingScaleOfTheMonth => ResourceManager.GetString("ErrorAddingScaleOfTheMonth", Culture);
         public static string MonthlyScaleSuccessfullyUpdated => ResourceManager.GetString("MonthlyScaleSuccessfullyUpdated", Culture);
         public static string UpdateErrorScaleMonthly => ResourceManager.GetString("UpdateErrorScaleMonthly", Culture);
-        public static string AddWorkPlan => ResourceManager.GetString("AddWorkPlan", Culture);
-        public static string ApplyMonthlyScale => ResourceManager.GetString("ApplyMonthlyScale", Culture);
-        public static string ClearMonthlyScale => ResourceManager.GetString("ClearMonthlyScale", Culture);
-        public static string BuildMonthlyScale => ResourceManager.GetString("BuildMonthlyScale", Culture);
-        public static string ConstructedMonthlyScale0ForMonth1OfYear2 => ResourceManager.GetString("ConstructedMonthlyScale0ForMonth1OfYear2", Culture);
-        public static string CopyMonthlyScale => ResourceManager.GetString("CopyMonthlyScale", Culture);
         public static string AllDays => ResourceManager.GetString("AllDays", Culture);
         public static string WorkingDays => ResourceManager.GetString("WorkingDays", Culture);
         public static string Weekend => ResourceManager.GetString("Weekend", Culture);

@@ -8,7 +8,8 @@ namespace time.track.logic
         // a device event of the employee (enrollNumber: the employee's number) on the day [start, end]. Its type is its place among
         // the day's time movements: the first an entry, an exit followed by nothing (or by extra hours) the exit, the others exits to
         // and entries from breaks; entries after the scheduled exit are extra hours, until their exit. A new event is kept in the
-        // movements log and stored through addMove; when recalculating, the stored movement's type is corrected.
+        // movements log and stored through addMove, unless another movement is within TimeBetweenMovs; when recalculating, the
+        // stored movement's type is corrected.
         public string NewMoviment(string idDevice, int verifyMethod, DateTime date, int enrollNumber, int attState, bool fromLog, string workCode, bool recalculate,
             int tnaEvent, string idEmployee, string name, DateTime dateDay, DateTime start, DateTime end)
         {
@@ -56,6 +57,9 @@ namespace time.track.logic
             }
             if (!fromLog && !IsDuplicatedMovimentLog(date, idEmployee))
                 _logic.DbMethods.addMovimentLog(date, idEmployee, idDevice, enrollNumber, verifyMethod, attState, workCode);
+            DataTable lastMov = _logic.DbMethods.GetLastEmployeeMovimentsFromintervalAll(idEmployee, date.AddSeconds(-_logic.Parameters.TimeBetweenMovs), date, false, date);
+            if (IgnoreMinInterval(idEmployee, date, new DataView(lastMov, "", "date desc", DataViewRowState.CurrentRows).ToTable()))
+                return "-1";
             return addMove(date, idEmployee, name, idSchedule, type, idDevice, "", "NewMoviment " + enrollNumber + " " + name + " " + date.ToString("yyyy-MM-dd HH:mm:ss"), workCode, tnaEvent);
         }
     }
