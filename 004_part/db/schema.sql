@@ -1,4 +1,6 @@
 -- time.track database (PostgreSQL 15). Ids are GUID text; times of day and durations are timestamps on 1900-01-01.
+-- Passwords are stored as salted bcrypt hashes (pgcrypto's crypt).
+create extension if not exists pgcrypto;
 
 create table parameters (name varchar(100) primary key, value varchar(255));
 
@@ -416,7 +418,7 @@ insert into functions (idFunctions, name) values
 -- the administrator: user admin (password admin), employee number 1, every portal function
 insert into departments (idDepartments, name) values ('640911b0-1b3b-43ff-bad4-7d531c2b5ded', 'Geral');
 insert into employees (idEmployees, number, name, idDepartments, idProfile, idCountries) values ('d8a88348-30d9-489b-a562-b6baa27a82bc', 1, 'Administrador', '640911b0-1b3b-43ff-bad4-7d531c2b5ded', 'd15f299f-b6bf-4e55-8dcb-496e78303891', '546db608-3ab4-44ae-ab5c-9e6daf3d15e6');
-insert into users (idUsers, username, password, idEmployees) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', 'admin', encode(sha256('admin'::bytea), 'hex'), 'd8a88348-30d9-489b-a562-b6baa27a82bc');
+insert into users (idUsers, username, password, idEmployees) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', 'admin', crypt('admin', gen_salt('bf', 10)), 'd8a88348-30d9-489b-a562-b6baa27a82bc');
 insert into usersFunctions (idUsers, idFunctions) select 'dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', idFunctions from functions;
 insert into usersDepartments (idUsers, idDepartments) values ('dd47d51d-88b0-4b88-bbf8-6aba1a292bfc', '640911b0-1b3b-43ff-bad4-7d531c2b5ded');
 

@@ -28,9 +28,9 @@ namespace TimeTrack.Tests
             return portal;
         }
 
-        private static string Entry(PortalClient portal, string latitude, string longitude, string checkedValue = "true") =>
+        private static string Entry(PortalClient portal, string latitude, string longitude, string checkedValue = "true", string workCode = "0") =>
             portal.CallPageMethod("/Employees/AddEmployeeMoviment.aspx/EntryWork",
-                "{\"latitude\":\"" + latitude + "\",\"longitude\":\"" + longitude + "\",\"checkedValue\":\"" + checkedValue + "\",\"workCodeIndex\":\"0\"}");
+                "{\"latitude\":\"" + latitude + "\",\"longitude\":\"" + longitude + "\",\"checkedValue\":\"" + checkedValue + "\",\"workCodeIndex\":\"" + workCode + "\"}");
 
         [Fact]
         public void EntryIsStoredWithThePositionOnlyWhenSent()
@@ -70,14 +70,16 @@ namespace TimeTrack.Tests
         }
 
         [Fact]
-        public void OutsideEveryZoneIsRefusedWhenZonesAreRequired()
+        public void OutsideEveryZoneOrWithATaskOfAnotherZoneIsRefusedWhenZonesAreRequired()
         {
             var portal = OpenPanel(() =>
             {
                 SetParameter("NeedToBeInZoneForMovimentsBeAccepted", "1");
                 PortalClient.Logic.DbMethods.AddZones("Sede", "38.7223, -9.1393", "100", "");
+                Db.Execute("insert into taskManagement (code, name) values ('56', 'Limpeza')");
             });
             Assert.Equal("NotInZone", Entry(portal, "10.0", "10.0"));
+            Assert.Equal("TaskNotInZone", Entry(portal, "38.7226", "-9.1395", "true", "56"));
             Assert.Equal(0L, Db.Scalar("select count(*) from moviments"));
             Assert.Equal("SuccessAddMoviment", Entry(portal, "38.7226", "-9.1395"));
         }

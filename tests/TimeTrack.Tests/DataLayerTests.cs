@@ -76,9 +76,11 @@ namespace TimeTrack.Tests
             string employee = Employee(103);
             string withTask = Insert("insert into moviments (date, idEmployees, movimentType, workCode) values ('2026-03-02 08:00', @p0, @p1, '77') returning idMoviments", employee, time.track.logic.Oids.oidMovimentsTypeTaskStart);
             string withoutTask = Insert("insert into moviments (date, idEmployees, movimentType) values ('2026-03-02 09:00', @p0, @p1) returning idMoviments", employee, time.track.logic.Oids.oidMovimentsTypeEntryWork);
+            string emptyCode = Insert("insert into moviments (date, idEmployees, movimentType, workCode) values ('2026-03-02 10:00', @p0, @p1, '') returning idMoviments", employee, time.track.logic.Oids.oidMovimentsTypeExitWork);
 
             Assert.Contains(withTask, Ids(data.GetTaskMovementsNotSentToEticadata(), "idMoviments"));
             Assert.DoesNotContain(withoutTask, Ids(data.GetTaskMovementsNotSentToEticadata(), "idMoviments"));
+            Assert.DoesNotContain(emptyCode, Ids(data.GetTaskMovementsNotSentToEticadata(), "idMoviments"));
             Assert.Equal(1, data.UpdateMovimentsSentToEticadata(withTask));
             Assert.DoesNotContain(withTask, Ids(data.GetTaskMovementsNotSentToEticadata(), "idMoviments"));
         }

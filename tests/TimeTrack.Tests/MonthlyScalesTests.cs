@@ -41,10 +41,18 @@ namespace TimeTrack.Tests
             string schedule = Insert("insert into schedules (name, entryHour, exitHour) values ('Normal A', '1900-01-01 09:00', '1900-01-01 18:00') returning idSchedules");
             var portal = OpenMonth(profile, 3, 2027);
             Assert.Contains(">1</span>", portal.LastPage);
+            portal.Post((Form + "ASPxComboBoxTipoOperacao", Option(portal, "ASPxComboBoxTipoOperacao", 1)), (Form + "ASPxButtonApply", "x"));
+            Assert.Contains("alert(\"Por favor selecione um horário!\")", portal.LastPage);
             portal.Post((Form + "ASPxComboBoxEditScheduleMain", schedule), (Form + "ASPxComboBoxTipoOperacao", Option(portal, "ASPxComboBoxTipoOperacao", 1)), (Form + "ASPxButtonApply", "x"));
             portal.Post((Form + "ButtonSave", "x"));
             Assert.Contains("alert(\"Escala mensal adicionada!\")", portal.LastPage);
             Assert.Equal(new[] { schedule, schedule, Oids.oidSchedules, Oids.oidSchedules, schedule }, new[] { 1, 5, 6, 7, 31 }.Select(day => Day(profile, 3, day)));
+
+            // alternated 1st/3rd weeks: January 2027 starts in week 1, so its first, third and fifth weeks
+            portal = OpenMonth(profile, 1, 2027);
+            portal.Post((Form + "ASPxComboBoxEditScheduleMain", schedule), (Form + "ASPxComboBoxTipoOperacao", Option(portal, "ASPxComboBoxTipoOperacao", 3)), (Form + "ASPxButtonApply", "x"));
+            portal.Post((Form + "ButtonSave", "x"));
+            Assert.Equal(new[] { schedule, Oids.oidSchedules, schedule }, new[] { 1, 8, 15 }.Select(day => Day(profile, 1, day)));
         }
 
         [Fact]

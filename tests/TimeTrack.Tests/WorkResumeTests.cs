@@ -91,6 +91,12 @@ namespace TimeTrack.Tests
             string dayOff = PortalClient.Employee(405, Day, out _);
             SaveDay(dayOff, Oids.oidSchedules, Day, new[] { 9.0, 13.0, 14.0, 18.0 });
             Assert.Equal("OnDayOff 8", ExtraHours(dayOff));
+
+            string nightAndDay = PortalClient.Employee(407, Day, out schedule);
+            Db.Execute("update employees set differentTypeExtraHours = true where idEmployees = @p0; insert into employeesTypeExtraHours (idEmployees, idTypeExtraHours, factor) values (@p0, @p1, 1.5), (@p0, @p2, 1.25)",
+                nightAndDay, Oids.oidTypeExtraHoursNight, Oids.oidTypeExtraHoursDay);
+            SaveDay(nightAndDay, schedule, Day, new[] { 9.0, 13.0, 14.0, 23.0 });
+            Assert.Equal("Day 4, Night 1", ExtraHours(nightAndDay));
         }
 
         [Fact]

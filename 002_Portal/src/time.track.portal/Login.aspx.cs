@@ -50,6 +50,6 @@ public partial class Login : BasePage
         SaveLog(loggedIdUser, loggedUsername, AccountID, Request.Url.AbsolutePath);
 
         string returnUrl = Request.QueryString["ReturnUrl"];
-        Response.Redirect(string.IsNullOrEmpty(returnUrl) || !returnUrl.StartsWith("/") ? HomeUrl : returnUrl, false);
+        Response.Redirect(string.IsNullOrEmpty(returnUrl) || !returnUrl.StartsWith("/") || returnUrl.StartsWith("//") || returnUrl.StartsWith("/\\") ? HomeUrl : returnUrl, false);
     }
 }

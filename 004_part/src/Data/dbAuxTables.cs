@@ -19,7 +19,7 @@ namespace Data
 
         public DataTable GetUserLogin(string username, string password)
         {
-            return db.Fill("select * from users where username = @p0 and password = encode(sha256(convert_to(@p1, 'UTF8')), 'hex') and enabled", username, password);
+            return db.Fill("select * from users where username = @p0 and password = crypt(@p1, password) and enabled", username, password);
         }
 
         public DataTable GetUserFunctions(string idUsers)

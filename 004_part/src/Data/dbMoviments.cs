@@ -17,7 +17,7 @@ namespace Data
         public DataTable GetTaskMovementsNotSentToEticadata()
         {
             return db.Fill(@"select m.*, e.number, e.name, t.idTaskManagement, t.name as taskName from moviments m join employees e on e.idEmployees = m.idEmployees
-                left join taskManagement t on t.code = m.workCode where m.workCode <> '0' and not m.sentToEticadata order by m.date");
+                left join taskManagement t on t.code = m.workCode where m.workCode not in ('', '0') and not m.sentToEticadata order by m.date");
         }
 
         // listIdMoviments: comma-separated ids

@@ -308,6 +308,7 @@ namespace time.track_portal.Employees
                                 if (time.track.logic.Utils.GetDistance(lat1, lon1, lat2, lon2) * 1000 < radiusInMeters)
                                 {
                                     isInZone = true;
+                                    idSite = zonesDataRow["idZones"].ToString();
                                     break;
                                 }
                             }

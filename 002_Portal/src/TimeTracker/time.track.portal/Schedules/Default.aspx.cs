@@ -35,7 +35,11 @@ public partial class Schedules_Default : BasePage
 
     private int month;
     private int year;
-    private int startWeekYear;
+    private int startWeekYear
+    {
+        get { return Convert.ToInt32(Session["startWeekYear"]); }
+        set { Session.Add("startWeekYear", value); }
+    }
 
     private DataTable dtSchedules
     {
@@ -694,6 +698,11 @@ public partial class Schedules_Default : BasePage
         if (ASPxComboBoxEditProfile.SelectedIndex == -1)
         {
             ShowAlertBox(Resx.PleaseSelectAMonthlyScale, "Warning", "");
+            return;
+        }
+        if (ASPxComboBoxEditScheduleMain.SelectedIndex == -1)
+        {
+            ShowAlertBox(Resx.PleaseSelectSchedule, "Warning", "");
             return;
         }
         if (ASPxComboBoxAno.SelectedItem != null)

@@ -1371,7 +1371,7 @@ namespace time.track.logic
                     }
 
                     var totalEH = lastMoviment - nightTime;
-                    double decimalHours = extraHoursDecimal - totalEH.TotalHours;
+                    double decimalHours = typesExtraHoursToAdd.ContainsKey(Oids.oidTypeExtraHoursNight) ? extraHoursDecimal : extraHoursDecimal - totalEH.TotalHours;
                     if (decimalHours > 0)
                     {
                         _logic.DbMethods.AddExtraHours(date, decimalHours.ToString(), Oids.oidTypeExtraHoursDay, idEmployee, typesExtraHoursToAdd[Oids.oidTypeExtraHoursDay]);
