@@ -62,7 +62,7 @@ public partial class Zones_AddZones : BasePage
             if ((!UserFunctions.Contains(Oids.oidFunctionstimetrackPortalZonesCreate) && idZones == "-1")
               || (!UserFunctions.Contains(Oids.oidFunctionstimetrackPortalZonesUpdate) && idZones != "-1"))
             {
-                ShowAlertBox(Localization.Resx.YouAreNotAllowedToAccessThisPage, (string)"Warning", HomeUrl);
+                ShowAlertBox(Localization.Resx.YouAreNotAllowedToAccessThisPage, "Warning", HomeUrl);
                 return;
             }
 
@@ -255,14 +255,14 @@ public partial class Zones_AddZones : BasePage
                     "Portal");
 
 
-                ShowAlertBox(Localization.Resx.ZonesAddingSuccess, (string)"Success", "");
+                ShowAlertBox(Localization.Resx.ZonesAddingSuccess, "Success", "");
                 ASPxTextBoxName.Text = "";
                 ASPxTextBoxCoordinates.Text = "";
 
             }
             else
             {
-                ShowAlertBox(Localization.Resx.ZonesAddingError, (string)"Error", "");
+                ShowAlertBox(Localization.Resx.ZonesAddingError, "Error", "");
             }
         }
         else
@@ -356,11 +356,11 @@ public partial class Zones_AddZones : BasePage
                     }
                 }
 
-                ShowAlertBox((string)Localization.Resx.ZonesUpdatingSuccess, (string)"Success", "ListZones.aspx");
+                ShowAlertBox(Localization.Resx.ZonesUpdatingSuccess, "Success", "ListZones.aspx");
             }
             else
             {
-                ShowAlertBox(Localization.Resx.ZonesUpdatingError, (string)"Error", "");
+                ShowAlertBox(Localization.Resx.ZonesUpdatingError, "Error", "");
             }
         }
 

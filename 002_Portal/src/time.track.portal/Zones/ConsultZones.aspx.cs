@@ -36,7 +36,7 @@ public partial class Zones_ConsultZones : BasePage
 
             if (!UserFunctions.Contains(Oids.oidFunctionstimetrackPortalZonesCreate))
             {
-                ShowAlertBox(Localization.Resx.YouAreNotAllowedToAccessThisPage, (string)"Warning", HomeUrl);
+                ShowAlertBox(Localization.Resx.YouAreNotAllowedToAccessThisPage, "Warning", HomeUrl);
                 return;
             }
 

@@ -1002,13 +1002,13 @@ namespace time.track.logic
 
                                         if (todaySchedule.BreaksList.Count == 1)
                                         {
-                                            currentBreak = (Breaks)todaySchedule.BreaksList[0];
+                                            currentBreak = todaySchedule.BreaksList[0];
                                         }
                                         else
                                         {
                                             for (int bl = 0; bl < todaySchedule.BreaksList.Count; bl++)
                                             {
-                                                Breaks breakSchedule = (Breaks)todaySchedule.BreaksList[bl];
+                                                Breaks breakSchedule = todaySchedule.BreaksList[bl];
                                                 DateTime entryHour_break = new DateTime(date.Year, date.Month, date.Day, breakSchedule.EntryHour.Hour, breakSchedule.EntryHour.Minute, breakSchedule.EntryHour.Second);
                                                 DateTime stopHour_break = new DateTime(date.Year, date.Month, date.Day, breakSchedule.ExitHour.Hour, breakSchedule.ExitHour.Minute, breakSchedule.ExitHour.Second);
 

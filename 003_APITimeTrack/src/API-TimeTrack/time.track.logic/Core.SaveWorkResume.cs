@@ -295,7 +295,7 @@ namespace time.track.logic
                                     //SE entrar = 13 e inicio break 13:15 e saida53 a 14:00 lateTime = 3min apenas
                                     for (int j = 0; j < todaySchedule.BreaksList.Count; j++)
                                     {
-                                        Breaks lunchBreak = (Breaks)todaySchedule.BreaksList[j];
+                                        Breaks lunchBreak = todaySchedule.BreaksList[j];
                                         DateTime entryBreak = new DateTime(
                                             entryMoviment.Year, entryMoviment.Month, entryMoviment.Day,
                                             lunchBreak.EntryHour.Hour, lunchBreak.EntryHour.Minute, 0);
@@ -416,7 +416,7 @@ namespace time.track.logic
                                                 //SE entrar = 13 e inicio break 13:15 e saida53 a 14:00 lateTime = 3min apenas
                                                 for (int j = 0; j < todaySchedule.BreaksList.Count; j++)
                                                 {
-                                                    Breaks lunchBreak = (Breaks)todaySchedule.BreaksList[j];
+                                                    Breaks lunchBreak = todaySchedule.BreaksList[j];
                                                     DateTime entryBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreak.EntryHour.Hour, lunchBreak.EntryHour.Minute, 0);
                                                     DateTime exitBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreak.ExitHour.Hour, lunchBreak.ExitHour.Minute, 0);
                                                     TimeSpan durationBreak = new TimeSpan(lunchBreak.Duration.Hour, lunchBreak.Duration.Minute, lunchBreak.Duration.Second);
@@ -567,14 +567,14 @@ namespace time.track.logic
 
                                         if (todaySchedule.BreaksList.Count == 1)
                                         {
-                                            lunchBreak = (Breaks)todaySchedule.BreaksList[0];
+                                            lunchBreak = todaySchedule.BreaksList[0];
                                         }
                                         else
                                         {
                                             //se tiver mais que um break procura aquele que esta mais perto
                                             for (int j = 0; j < todaySchedule.BreaksList.Count; j++)
                                             {
-                                                Breaks lunchBreakTemp = (Breaks)todaySchedule.BreaksList[j];
+                                                Breaks lunchBreakTemp = todaySchedule.BreaksList[j];
 
                                                 DateTime entryBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.EntryHour.Hour, lunchBreakTemp.EntryHour.Minute, lunchBreakTemp.EntryHour.Second);
                                                 DateTime exitBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.ExitHour.Hour, lunchBreakTemp.ExitHour.Minute, lunchBreakTemp.ExitHour.Second);
@@ -751,14 +751,14 @@ namespace time.track.logic
 
                                         if (todaySchedule.BreaksList.Count == 1)
                                         {
-                                            lunchBreak = (Breaks)todaySchedule.BreaksList[0];
+                                            lunchBreak = todaySchedule.BreaksList[0];
                                         }
                                         else
                                         {
                                             //se tiver mais que um break procura aquele que esta mais perto
                                             for (int j = 0; j < todaySchedule.BreaksList.Count; j++)
                                             {
-                                                Breaks lunchBreakTemp = (Breaks)todaySchedule.BreaksList[j];
+                                                Breaks lunchBreakTemp = todaySchedule.BreaksList[j];
 
                                                 DateTime entryBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.EntryHour.Hour, lunchBreakTemp.EntryHour.Minute, lunchBreakTemp.EntryHour.Second);
                                                 DateTime exitBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.ExitHour.Hour, lunchBreakTemp.ExitHour.Minute, lunchBreakTemp.ExitHour.Second);
@@ -1654,7 +1654,7 @@ namespace time.track.logic
                         DateTime dateExit = Convert.ToDateTime(todayMoviments.Rows[1]["date"]);
                         for (int k = 0; k < todaySchedule.BreaksList.Count; k++)
                         {
-                            Breaks lunchBreak = (Breaks)todaySchedule.BreaksList[k];
+                            Breaks lunchBreak = todaySchedule.BreaksList[k];
                             DateTime exitBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreak.EntryHour.Hour, lunchBreak.EntryHour.Minute, lunchBreak.EntryHour.Second);
                             DateTime entryBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreak.ExitHour.Hour, lunchBreak.ExitHour.Minute, lunchBreak.ExitHour.Second);
                             TimeSpan durationBreak = new TimeSpan(lunchBreak.Duration.Hour, lunchBreak.Duration.Minute, lunchBreak.Duration.Second);
@@ -2804,10 +2804,10 @@ namespace time.track.logic
             DateTime timessc7 = new DateTime(1800, 1, 1, 0, 0, 0);
             DateTime timessq7 = new DateTime(1800, 1, 1, 0, 0, 0);
             DateTime timessf7 = new DateTime(1800, 1, 1, 0, 0, 0);
-            int minutesTimeWork = (int)effectiveWorkHours.Hours * 60 + (int)effectiveWorkHours.Minutes;
+            int minutesTimeWork = effectiveWorkHours.Hours * 60 + effectiveWorkHours.Minutes;
 
             if (!_logic.Parameters.FullEffectiveHours)
-                minutesTimeWork = minutesTimeWork + (int)extraHours.Hours * 60 + (int)extraHours.Minutes;
+                minutesTimeWork = minutesTimeWork + extraHours.Hours * 60 + extraHours.Minutes;
 
             TimeSpan timeWorkday = TimeSpan.FromMinutes(minutesTimeWork);
             if (weeklyRequiredBreak)
@@ -2873,18 +2873,18 @@ namespace time.track.logic
                     TimeSpan ats = thisMomment - dateHoursStart;
                     if (ats.TotalMinutes > hoursTimeWork.TotalMinutes)
                     {
-                        timeex7 = new DateTime(1800, 1, 1, (int)hoursTimeWork.Hours, (int)hoursTimeWork.Minutes, (int)hoursTimeWork.Seconds);
+                        timeex7 = new DateTime(1800, 1, 1, hoursTimeWork.Hours, hoursTimeWork.Minutes, hoursTimeWork.Seconds);
                         timech7 = thisMomment;
                         timer7 = (thisMomment).Add(-hoursTimeWork);
                     }
                     else
                     {
-                        timeex7 = new DateTime(1800, 1, 1, (int)ats.Hours, (int)ats.Minutes, (int)ats.Seconds);
+                        timeex7 = new DateTime(1800, 1, 1, ats.Hours, ats.Minutes, ats.Seconds);
                         timer7 = dateHoursStart;
                         timech7 = thisMomment;
 
                         hoursTimeWork = hoursTimeWork.Subtract(ats);
-                        time7 = new DateTime(1800, 1, 1, (int)hoursTimeWork.Hours, (int)hoursTimeWork.Minutes, (int)hoursTimeWork.Seconds);
+                        time7 = new DateTime(1800, 1, 1, hoursTimeWork.Hours, hoursTimeWork.Minutes, hoursTimeWork.Seconds);
                         time7d = dateHoursStart;
                         time7o = (dateHoursStart).Add(-hoursTimeWork);
 
@@ -2894,19 +2894,19 @@ namespace time.track.logic
                 }
                 else
                 {
-                    time7 = new DateTime(1800, 1, 1, (int)hoursTimeWork.Hours, (int)hoursTimeWork.Minutes, (int)hoursTimeWork.Seconds);
+                    time7 = new DateTime(1800, 1, 1, hoursTimeWork.Hours, hoursTimeWork.Minutes, hoursTimeWork.Seconds);
                     time7d = thisMomment;
                     time7o = time7d.Add(-hoursTimeWork);
                 }
 
             }
             double compensatoryBreakTime = 0;
-            compensatoryBreakTime = (((int)time7.Hour * 60 + (int)time7.Minute +
-                (int)timeex7.Hour * 60 + (int)timeex7.Minute +
-                (int)timessq7.Hour * 60 + (int)timessq7.Minute +
-                (int)time7s.Hour * 60 + (int)time7s.Minute +
-                (int)timeofer7.Hour * 60 + (int)timeofer7.Minute +
-                (int)time7i.Hour * 60 + (int)time7i.Minute) * 0.25);
+            compensatoryBreakTime = ((time7.Hour * 60 + time7.Minute +
+                timeex7.Hour * 60 + timeex7.Minute +
+                timessq7.Hour * 60 + timessq7.Minute +
+                time7s.Hour * 60 + time7s.Minute +
+                timeofer7.Hour * 60 + timeofer7.Minute +
+                time7i.Hour * 60 + time7i.Minute) * 0.25);
 
             if (_logic.Parameters.CompensatoryBreakCalculatedThroughRestHoursBetweenShifts)
             {
@@ -2960,7 +2960,7 @@ namespace time.track.logic
                 }
                 else
                 {
-                    compensatoryBreakTime = (((int)time7.Hour * 60 + (int)time7.Minute) * 0.25);
+                    compensatoryBreakTime = ((time7.Hour * 60 + time7.Minute) * 0.25);
                     expectedBreak = new DateTime(2000, 01, 01, 00, 00, 00);
                     expectedBreak = expectedBreak.AddMinutes(compensatoryBreakTime);
                     expectedBreakMinutes = (int)(compensatoryBreakTime * 60);
@@ -3600,7 +3600,7 @@ namespace time.track.logic
                                                         rows[0]["toDelete"] = 0;
                                                     }
 
-                                                    times -= (int)min1;
+                                                    times -= min1;
                                                 }
                                                 else
                                                 {
@@ -3641,7 +3641,7 @@ namespace time.track.logic
                                                         rows[0]["toDelete"] = 0;
                                                     }
 
-                                                    times -= (int)min2;
+                                                    times -= min2;
 
                                                 }
                                                 else
@@ -3702,7 +3702,7 @@ namespace time.track.logic
                                                             rows[0]["toDelete"] = 0;
                                                         }
 
-                                                        times -= (int)min;
+                                                        times -= min;
                                                     }
                                                     else
                                                     {
@@ -3745,7 +3745,7 @@ namespace time.track.logic
                                                                 rows[0]["toDelete"] = 0;
                                                             }
 
-                                                            times -= (int)min1;
+                                                            times -= min1;
 
                                                         }
                                                         else
@@ -3786,7 +3786,7 @@ namespace time.track.logic
                                                 Breaks correctBreak = null;
                                                 if (todaySchedule.BreaksList.Count == 1)
                                                 {
-                                                    correctBreak = (Breaks)todaySchedule.BreaksList[0];
+                                                    correctBreak = todaySchedule.BreaksList[0];
                                                 }
                                                 else
                                                 {
@@ -3794,7 +3794,7 @@ namespace time.track.logic
                                                     int minute = int.MaxValue;
                                                     for (int j = 0; j < todaySchedule.BreaksList.Count; j++)
                                                     {
-                                                        Breaks lunchBreakTemp = (Breaks)todaySchedule.BreaksList[j];
+                                                        Breaks lunchBreakTemp = todaySchedule.BreaksList[j];
 
                                                         DateTime entryBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.EntryHour.Hour, lunchBreakTemp.EntryHour.Minute, lunchBreakTemp.EntryHour.Second);
                                                         DateTime exitBreak = new DateTime(date.Year, date.Month, date.Day, lunchBreakTemp.ExitHour.Hour, lunchBreakTemp.ExitHour.Minute, lunchBreakTemp.ExitHour.Second);
@@ -3859,7 +3859,7 @@ namespace time.track.logic
                                                                 {
                                                                     rows[0]["toDelete"] = 0;
                                                                 }
-                                                                times -= (int)(min1 + (hour1 * 60));
+                                                                times -= min1 + (hour1 * 60);
                                                             }
                                                             else
                                                             {
@@ -3985,7 +3985,7 @@ namespace time.track.logic
                                                     {
                                                         rows[0]["toDelete"] = 0;
                                                     }
-                                                    times -= (int)min2;
+                                                    times -= min2;
 
                                                 }
                                                 else
