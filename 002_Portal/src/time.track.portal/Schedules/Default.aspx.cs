@@ -127,7 +127,7 @@ public partial class Schedules_Default : BasePage
             weekNumbers.Add(ASPxLabelWeek4);
             weekNumbers.Add(ASPxLabelWeek5);
             weekNumbers.Add(ASPxLabelWeek6);
-            // Add the Schedulesduledules Mondays
+            // Add the Schedules Mondays
             mondays.Add(ASPxComboBoxMonday1);
             mondays.Add(ASPxComboBoxMonday2);
             mondays.Add(ASPxComboBoxMonday3);
@@ -148,7 +148,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(mondays);
             schedulesDaysHandles.Add(mondays);
-            // Add the Schedulesduledules Tuesdays
+            // Add the Schedules Tuesdays
             tuesdays.Add(ASPxComboBoxTuesday1);
             tuesdays.Add(ASPxComboBoxTuesday2);
             tuesdays.Add(ASPxComboBoxTuesday3);
@@ -169,7 +169,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(tuesdays);
             schedulesDaysHandles.Add(tuesdays);
-            // Add the Schedulesduledules Wednesdays
+            // Add the Schedules Wednesdays
             wednesdays.Add(ASPxComboBoxWednesday1);
             wednesdays.Add(ASPxComboBoxWednesday2);
             wednesdays.Add(ASPxComboBoxWednesday3);
@@ -190,7 +190,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(wednesdays);
             schedulesDaysHandles.Add(wednesdays);
-            // Add the Schedulesduledules Thursdays
+            // Add the Schedules Thursdays
             thursdays.Add(ASPxComboBoxThursday1);
             thursdays.Add(ASPxComboBoxThursday2);
             thursdays.Add(ASPxComboBoxThursday3);
@@ -211,7 +211,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(thursdays);
             schedulesDaysHandles.Add(thursdays);
-            // Add the Schedulesduledules Fridays
+            // Add the Schedules Fridays
             fridays.Add(ASPxComboBoxFriday1);
             fridays.Add(ASPxComboBoxFriday2);
             fridays.Add(ASPxComboBoxFriday3);
@@ -232,7 +232,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(fridays);
             schedulesDaysHandles.Add(fridays);
-            // Add the Schedulesduledules Saturdays
+            // Add the Schedules Saturdays
             saturdays.Add(ASPxComboBoxSaturday1);
             saturdays.Add(ASPxComboBoxSaturday2);
             saturdays.Add(ASPxComboBoxSaturday3);
@@ -253,7 +253,7 @@ public partial class Schedules_Default : BasePage
 
             schedulesDays.Add(saturdays);
             schedulesDaysHandles.Add(saturdays);
-            // Add the Schedulesduledules Sundays
+            // Add the Schedules Sundays
             sundays.Add(ASPxComboBoxSunday1);
             sundays.Add(ASPxComboBoxSunday2);
             sundays.Add(ASPxComboBoxSunday3);
@@ -436,32 +436,32 @@ public partial class Schedules_Default : BasePage
                 }
                 foreach (ArrayList dayList in schedulesDaysHandles)
                 {
-                    int omeJ = 0;
+                    int daysShown = 0;
                     foreach (ASPxComboBox day in dayList)
                     {
-                        if (omeJ == tempNumDays)
+                        if (daysShown == tempNumDays)
                         {
                             day.Visible = false;
                         }
                         else
                         {
-                            omeJ = omeJ + 1;
+                            daysShown = daysShown + 1;
                             day.Visible = true;
                         }
                     }
                 }
                 foreach (ArrayList dayList in schedulesDays)
                 {
-                    int omeJtwo = 0;
+                    int daysEnabled = 0;
                     foreach (ASPxComboBox day in dayList)
                     {
-                        if (omeJtwo == tempNumDays)
+                        if (daysEnabled == tempNumDays)
                         {
                             day.Enabled = false;
                         }
                         else
                         {
-                            omeJtwo = omeJtwo + 1;
+                            daysEnabled = daysEnabled + 1;
                             day.Enabled = true;
                             monthDays.Add(day);
                         }
@@ -617,9 +617,8 @@ public partial class Schedules_Default : BasePage
 
         string filter = string.Format("month1 = {0} AND year1 = {1}", this.month, this.year);
         DataRow[] result = profileMonthSchedules.Select(filter);
-        DataTable temp1 = new DataTable();
-        temp1 = ConvertDataRowToTable(result, profileMonthSchedules).Copy();
-        try { idSelectedMonthSchedule = temp1.Rows[0][0].ToString(); }
+        DataTable monthSchedule = ConvertDataRowToTable(result, profileMonthSchedules).Copy();
+        try { idSelectedMonthSchedule = monthSchedule.Rows[0][0].ToString(); }
         catch (Exception ex) { idSelectedMonthSchedule = "-1"; }
 
         monthDays.Clear();
@@ -643,7 +642,7 @@ public partial class Schedules_Default : BasePage
                     if (j == startDay)
                     {
                         day.Enabled = true;
-                        try { day.Value = temp1.Rows[0][counter].ToString(); }
+                        try { day.Value = monthSchedule.Rows[0][counter].ToString(); }
                         catch (Exception ex) { }
                         monthDays.Add(day);
                         firstDayFound = true;
@@ -664,7 +663,7 @@ public partial class Schedules_Default : BasePage
                 else if (counter <= lastDay)
                 {
                     day.Enabled = true;
-                    try { day.Value = temp1.Rows[0][counter].ToString(); }
+                    try { day.Value = monthSchedule.Rows[0][counter].ToString(); }
                     catch (Exception ex) { }
                     countDay.Text = counter.ToString();
                     countDay.Visible = true;
@@ -1672,10 +1671,10 @@ public partial class Schedules_Default : BasePage
                 ShowAlertBox(Resx.UnableToAddAnAnnualScaleInTheYearsPrecedingTheYear, "Warning", "");
                 return;
             }
-            bool upgrade = false;
+            bool update = false;
             DataTable yearMonths = TimeTrackLogic.Logic.DbMethods.GetAllProfileYearMonthSchedules(selectedProfile, year);
             if (yearMonths != null && yearMonths.Rows.Count > 0)
-                upgrade = true;
+                update = true;
             // Get saved values
             String idSchedules1 = Oids.oidSchedules;
             String idSchedules1_1 = Oids.oidSchedules;
@@ -1776,13 +1775,13 @@ public partial class Schedules_Default : BasePage
                     for (int currentMonth = 1; currentMonth < 13; currentMonth++)
                     {
                         if (currentMonth >= DateTime.Now.Month)
-                            saveYearMonthsSchedule(upgrade, currentMonth, idSchedules1, idSchedules1_1, idSchedules2, idSchedules2_1, idSchedules3, idSchedules3_1, idSchedules4, idSchedules4_1, idSchedules5, idSchedules5_1, idSchedules6, idSchedules6_1, idSchedules7, idSchedules7_1, currentYear, name);
+                            saveYearMonthsSchedule(update, currentMonth, idSchedules1, idSchedules1_1, idSchedules2, idSchedules2_1, idSchedules3, idSchedules3_1, idSchedules4, idSchedules4_1, idSchedules5, idSchedules5_1, idSchedules6, idSchedules6_1, idSchedules7, idSchedules7_1, currentYear, name);
                     }
                 }
                 else
                 {
                     for (int currentMonth = 1; currentMonth < 13; currentMonth++)
-                        saveYearMonthsSchedule(upgrade, currentMonth, idSchedules1, idSchedules1_1, idSchedules2, idSchedules2_1, idSchedules3, idSchedules3_1, idSchedules4, idSchedules4_1, idSchedules5, idSchedules5_1, idSchedules6, idSchedules6_1, idSchedules7, idSchedules7_1, currentYear, name);
+                        saveYearMonthsSchedule(update, currentMonth, idSchedules1, idSchedules1_1, idSchedules2, idSchedules2_1, idSchedules3, idSchedules3_1, idSchedules4, idSchedules4_1, idSchedules5, idSchedules5_1, idSchedules6, idSchedules6_1, idSchedules7, idSchedules7_1, currentYear, name);
                 }
             }
             ShowAlertBox(Resx.WorkplansAdded, "Success", "");
@@ -1918,7 +1917,7 @@ public partial class Schedules_Default : BasePage
             }
         }
     }
-    private void saveYearMonthsSchedule(bool upgrade, int i, String monday, String monday1, String tuesday, String tuesday1, String wednesday, String wednesday1,
+    private void saveYearMonthsSchedule(bool update, int i, String monday, String monday1, String tuesday, String tuesday1, String wednesday, String wednesday1,
     String thursday, String thursday1, String friday, String friday1, String saturday, String saturday1,
     String sunday, String sunday1, int tempYear, String name)
     {
@@ -2018,7 +2017,7 @@ public partial class Schedules_Default : BasePage
         }
         else
         {
-            if (upgrade)
+            if (update)
             {
                 String textoParaAuditoriaPT = String.Format(Shared.Rm_GetString("ConstructedMonthlyScale0ForMonth1OfYear2", "PT"), name, i, tempYear);
                 String textoParaAuditoriaEN = String.Format(Shared.Rm_GetString("ConstructedMonthlyScale0ForMonth1OfYear2", "EN"), name, i, tempYear);

@@ -1325,20 +1325,20 @@ namespace time.track.logic
 
             if (extraHoursDecimal > 2 && typesExtraHoursToAdd.ContainsKey(Oids.oidTypeExtraHoursThirdExtraHour))
             {
-                double four = extraHoursDecimal - 2;
-                if (four > 0)
-                    _logic.DbMethods.AddExtraHours(date, four.ToString(), Oids.oidTypeExtraHoursThirdExtraHour, idEmployee, typesExtraHoursToAdd[Oids.oidTypeExtraHoursThirdExtraHour]);
+                double thirdExtraHour = extraHoursDecimal - 2;
+                if (thirdExtraHour > 0)
+                    _logic.DbMethods.AddExtraHours(date, thirdExtraHour.ToString(), Oids.oidTypeExtraHoursThirdExtraHour, idEmployee, typesExtraHoursToAdd[Oids.oidTypeExtraHoursThirdExtraHour]);
 
-                extraHoursDecimal -= four;
+                extraHoursDecimal -= thirdExtraHour;
             }
 
             if (extraHoursDecimal > 1 && typesExtraHoursToAdd.ContainsKey(Oids.oidTypeExtraHoursSecondExtraHour))
             {
-                double three = extraHoursDecimal - 1;
-                if (three > 0)
-                    _logic.DbMethods.AddExtraHours(date, three.ToString(), Oids.oidTypeExtraHoursSecondExtraHour, idEmployee, typesExtraHoursToAdd[Oids.oidTypeExtraHoursSecondExtraHour]);
+                double secondExtraHour = extraHoursDecimal - 1;
+                if (secondExtraHour > 0)
+                    _logic.DbMethods.AddExtraHours(date, secondExtraHour.ToString(), Oids.oidTypeExtraHoursSecondExtraHour, idEmployee, typesExtraHoursToAdd[Oids.oidTypeExtraHoursSecondExtraHour]);
 
-                extraHoursDecimal -= three;
+                extraHoursDecimal -= secondExtraHour;
             }
             #endregion
 

@@ -126,7 +126,6 @@ namespace time.track.logic
                             Schedules schT = new Schedules(_logic, idSchedule);
                             
                             DateTime dayTMP = new DateTime(date.Year, date.Month, date.Day, 00, 00, 00);
-                            dayTMP = new DateTime(date.Year, date.Month, date.Day, 00, 00, 00);
                             dayTMP = dayTMP.AddHours(schT.HourToChangeDaySchedule.Hour).AddMinutes(schT.HourToChangeDaySchedule.Minute);
                             if (schT.StartPreviousDay)
                                 dayTMP = dayTMP.AddDays(-1);
@@ -368,7 +367,6 @@ namespace time.track.logic
                             Schedules schT = new Schedules(_logic, idSchedule);
 
                             DateTime dayTMP = new DateTime(date.Year, date.Month, date.Day, 00, 00, 00);
-                            dayTMP = new DateTime(date.Year, date.Month, date.Day, 00, 00, 00);
                             dayTMP = dayTMP.AddHours(schT.HourToChangeDaySchedule.Hour).AddMinutes(schT.HourToChangeDaySchedule.Minute);
                             if (schT.StartPreviousDay)
                                 dayTMP = dayTMP.AddDays(-1);

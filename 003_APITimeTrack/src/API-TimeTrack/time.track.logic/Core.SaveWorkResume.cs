@@ -71,7 +71,7 @@ namespace time.track.logic
 
             DateTime dtExtraHoursUsed = new DateTime(1800, 01, 01, 0, 0, 0);
 
-            /* Alterei aqui para no caso da confiRegarção de não fazer obrigatoriamente movimentos
+            /* Alterei aqui para no caso da configuração de não fazer obrigatoriamente movimentos
              * se o funcionário não fizer nenhuma picagem e não for ausente ou em férias o
              * resumo diario não for criado 
              */
@@ -1446,14 +1446,14 @@ namespace time.track.logic
                                 DateTime dateStart = startFixed1;
                                 foreach (DataRow r in dtEmployeeAbsencesFromDateTemp.Rows)
                                 {
-                                    DateTime da = Convert.ToDateTime(r["startDate"]);
-                                    if (dateStart < da)
+                                    DateTime absenceStart = Convert.ToDateTime(r["startDate"]);
+                                    if (dateStart < absenceStart)
                                     {
                                         if (dateStart == startFixed1)
                                             startDateAbsence = dateStart;
                                         else
                                             startDateAbsence = dateStart.AddSeconds(1);
-                                        endDateAbsence = da.AddSeconds(-1);
+                                        endDateAbsence = absenceStart.AddSeconds(-1);
 
                                         DataTable dtEmployeeAbsencesFromDateTemp2;
                                         if (_logic.Parameters.AbsenceInNotApprove)
@@ -1466,18 +1466,18 @@ namespace time.track.logic
                                         }
                                         if (dtEmployeeAbsencesFromDateTemp2 == null || dtEmployeeAbsencesFromDateTemp2.Rows.Count == 0)
                                         {
-                                            TimeSpan d1 = da - dateStart;
+                                            TimeSpan d1 = absenceStart - dateStart;
                                             int extraHoursDateTimeMinutes = d1.Minutes;
                                             int extraHoursDateTimeHours = d1.Hours;
 
                                             if (extraHoursDateTimeMinutes > 0 || extraHoursDateTimeHours > 0)
                                             {
                                                 lateTimeWithoutTolerance = lateTimeWithoutTolerance.Add(new TimeSpan(extraHoursDateTimeHours, extraHoursDateTimeMinutes, 0));
-                                                dtLateTimeAbsencesApplied.Rows.Add(dateStart, da);
+                                                dtLateTimeAbsencesApplied.Rows.Add(dateStart, absenceStart);
 
                                                 //Texto no absence (xx:yy)
                                                 string idAbsence = "";
-                                                _logic.DbMethods.addEmployeeAbsences(idEmployee, dateStart, da, 1, Oids.oidReasonsFaultFixedSchedule, String.Empty, _logic.Parameters.AutomaticApproveSystemFaults, extraHoursDateTimeHours, extraHoursDateTimeMinutes, "", ref idAbsence, _logic.Parameters.AutomaticApproveSystemFaults);
+                                                _logic.DbMethods.addEmployeeAbsences(idEmployee, dateStart, absenceStart, 1, Oids.oidReasonsFaultFixedSchedule, String.Empty, _logic.Parameters.AutomaticApproveSystemFaults, extraHoursDateTimeHours, extraHoursDateTimeMinutes, "", ref idAbsence, _logic.Parameters.AutomaticApproveSystemFaults);
                                             }
                                         }
 
@@ -1563,14 +1563,14 @@ namespace time.track.logic
                                 DateTime dateStart = startFixed2;
                                 foreach (DataRow r in dtEmployeeAbsencesFromDateTemp.Rows)
                                 {
-                                    DateTime da = Convert.ToDateTime(r["startDate"]);
-                                    if (dateStart < da)
+                                    DateTime absenceStart = Convert.ToDateTime(r["startDate"]);
+                                    if (dateStart < absenceStart)
                                     {
                                         if (dateStart == startFixed2)
                                             startDateAbsence = dateStart;
                                         else
                                             startDateAbsence = dateStart.AddSeconds(1);
-                                        endDateAbsence = da.AddSeconds(-1);
+                                        endDateAbsence = absenceStart.AddSeconds(-1);
 
                                         DataTable dtEmployeeAbsencesFromDateTemp2;
                                         if (_logic.Parameters.AbsenceInNotApprove)
@@ -1583,18 +1583,18 @@ namespace time.track.logic
                                         }
                                         if (dtEmployeeAbsencesFromDateTemp2 == null || dtEmployeeAbsencesFromDateTemp2.Rows.Count == 0)
                                         {
-                                            TimeSpan d1 = da - dateStart;
+                                            TimeSpan d1 = absenceStart - dateStart;
                                             int extraHoursDateTimeMinutes = d1.Minutes;
                                             int extraHoursDateTimeHours = d1.Hours;
 
                                             if (extraHoursDateTimeMinutes > 0 || extraHoursDateTimeHours > 0)
                                             {
                                                 lateTimeWithoutTolerance = lateTimeWithoutTolerance.Add(new TimeSpan(extraHoursDateTimeHours, extraHoursDateTimeMinutes, 0));
-                                                dtLateTimeAbsencesApplied.Rows.Add(dateStart, da);
+                                                dtLateTimeAbsencesApplied.Rows.Add(dateStart, absenceStart);
 
                                                 //Texto no absence (xx:yy)
                                                 string idAbsence = "";
-                                                _logic.DbMethods.addEmployeeAbsences(idEmployee, dateStart, da, 1, Oids.oidReasonsFaultFixedSchedule, String.Empty, _logic.Parameters.AutomaticApproveSystemFaults, extraHoursDateTimeHours, extraHoursDateTimeMinutes, "", ref idAbsence, _logic.Parameters.AutomaticApproveSystemFaults);
+                                                _logic.DbMethods.addEmployeeAbsences(idEmployee, dateStart, absenceStart, 1, Oids.oidReasonsFaultFixedSchedule, String.Empty, _logic.Parameters.AutomaticApproveSystemFaults, extraHoursDateTimeHours, extraHoursDateTimeMinutes, "", ref idAbsence, _logic.Parameters.AutomaticApproveSystemFaults);
                                             }
                                         }
 
@@ -2870,8 +2870,8 @@ namespace time.track.logic
                 if (thisMomment > dateHoursStart)
                 {
 
-                    TimeSpan ats = thisMomment - dateHoursStart;
-                    if (ats.TotalMinutes > hoursTimeWork.TotalMinutes)
+                    TimeSpan afterNightShiftStart = thisMomment - dateHoursStart;
+                    if (afterNightShiftStart.TotalMinutes > hoursTimeWork.TotalMinutes)
                     {
                         timeex7 = new DateTime(1800, 1, 1, hoursTimeWork.Hours, hoursTimeWork.Minutes, hoursTimeWork.Seconds);
                         timech7 = thisMomment;
@@ -2879,11 +2879,11 @@ namespace time.track.logic
                     }
                     else
                     {
-                        timeex7 = new DateTime(1800, 1, 1, ats.Hours, ats.Minutes, ats.Seconds);
+                        timeex7 = new DateTime(1800, 1, 1, afterNightShiftStart.Hours, afterNightShiftStart.Minutes, afterNightShiftStart.Seconds);
                         timer7 = dateHoursStart;
                         timech7 = thisMomment;
 
-                        hoursTimeWork = hoursTimeWork.Subtract(ats);
+                        hoursTimeWork = hoursTimeWork.Subtract(afterNightShiftStart);
                         time7 = new DateTime(1800, 1, 1, hoursTimeWork.Hours, hoursTimeWork.Minutes, hoursTimeWork.Seconds);
                         time7d = dateHoursStart;
                         time7o = (dateHoursStart).Add(-hoursTimeWork);
@@ -2900,8 +2900,7 @@ namespace time.track.logic
                 }
 
             }
-            double compensatoryBreakTime = 0;
-            compensatoryBreakTime = ((time7.Hour * 60 + time7.Minute +
+            double compensatoryBreakTime = ((time7.Hour * 60 + time7.Minute +
                 timeex7.Hour * 60 + timeex7.Minute +
                 timessq7.Hour * 60 + timessq7.Minute +
                 time7s.Hour * 60 + time7s.Minute +
@@ -2919,27 +2918,27 @@ namespace time.track.logic
                     if (dtSchedules.Rows[0]["idSchedules"].ToString() != Oids.oidSchedules)
                     {
                         DateTime entryDate = Convert.ToDateTime(dtSchedules.Rows[0]["entryHour"]);
-                        DateTime entryDateometro = new DateTime(dateTommorow.Year, dateTommorow.Month, dateTommorow.Day, entryDate.Hour, entryDate.Minute, entryDate.Second);
+                        DateTime entryDateTomorrow = new DateTime(dateTommorow.Year, dateTommorow.Month, dateTommorow.Day, entryDate.Hour, entryDate.Minute, entryDate.Second);
                         DateTime startworkDay = Convert.ToDateTime(dtSchedules.Rows[0]["hourToChangeDay"]);
                         bool startPreviousDay = dtSchedules.Rows[0]["startPreviousDay"] != null ? Convert.ToBoolean(dtSchedules.Rows[0]["startPreviousDay"]) : false;
-                        DateTime timew = new DateTime(dateTommorow.Year, dateTommorow.Month, dateTommorow.Day, 00, 00, 00);
-                        timew = timew.AddHours(startworkDay.Hour);
-                        timew = timew.AddMinutes(startworkDay.Minute);
+                        DateTime timeStart = new DateTime(dateTommorow.Year, dateTommorow.Month, dateTommorow.Day, 00, 00, 00);
+                        timeStart = timeStart.AddHours(startworkDay.Hour);
+                        timeStart = timeStart.AddMinutes(startworkDay.Minute);
                         if (startPreviousDay)
-                            timew = timew.AddDays(-1);
+                            timeStart = timeStart.AddDays(-1);
 
-                        DateTime timeStop = timew.AddDays(1).AddSeconds(-1);
+                        DateTime timeStop = timeStart.AddDays(1).AddSeconds(-1);
 
-                        if (entryDateometro < timew) { entryDateometro = entryDateometro.AddDays(1); }
-                        if (entryDateometro > timeStop) { entryDateometro = entryDateometro.AddDays(-1); }
+                        if (entryDateTomorrow < timeStart) { entryDateTomorrow = entryDateTomorrow.AddDays(1); }
+                        if (entryDateTomorrow > timeStop) { entryDateTomorrow = entryDateTomorrow.AddDays(-1); }
 
                         DateTime startFutureDay = new DateTime(date.Year, date.Month, date.Day, todaySchedule.ExitHour.Hour, todaySchedule.ExitHour.Minute, todaySchedule.ExitHour.Second);
                         if (startFutureDay < startDay) { startFutureDay = startFutureDay.AddDays(1); }
                         if (startFutureDay > endDay) { startFutureDay = startFutureDay.AddDays(-1); }
 
-                        if (startFutureDay.AddHours(11) > entryDateometro)
+                        if (startFutureDay.AddHours(11) > entryDateTomorrow)
                         {
-                            TimeSpan hoursTolerance = startFutureDay.AddHours(11) - entryDateometro;
+                            TimeSpan hoursTolerance = startFutureDay.AddHours(11) - entryDateTomorrow;
                             compensatoryBreakTime = hoursTolerance.TotalMinutes;
                         }
                     }
@@ -3285,8 +3284,8 @@ namespace time.track.logic
                             {
                                 if (_logic.Parameters.RoundExtraHoursUp)
                                 {
-                                    double dimidiriteRound = (_logic.Parameters.MinTimeForExtraHours / 2);
-                                    if (dtAuxHours.Minute >= dimidiriteRound)
+                                    double middle = (_logic.Parameters.MinTimeForExtraHours / 2);
+                                    if (dtAuxHours.Minute >= middle)
                                     {
                                         dtAuxHours = dtAuxHours.AddMinutes(MinTimeForExtraHours1 - dtAuxHours.Minute);
                                         dtAuxHours = dtAuxHours.AddSeconds(-dtAuxHours.Second);
@@ -3308,9 +3307,9 @@ namespace time.track.logic
                         {
                             if (_logic.Parameters.RoundExtraHoursUp)
                             {
-                                double dimidiriteRound = (_logic.Parameters.MinTimeForExtraHours / 2);
+                                double middle = (_logic.Parameters.MinTimeForExtraHours / 2);
                                 int timeMomentAux = (dtAuxHours.Minute - (MinTimeForExtraHours1 * cont));
-                                if (timeMomentAux >= dimidiriteRound)
+                                if (timeMomentAux >= middle)
                                 {
                                     dtAuxHours = dtAuxHours.AddMinutes(MinTimeForExtraHours1 - timeMomentAux);
                                     dtAuxHours = dtAuxHours.AddSeconds(-dtAuxHours.Second);
@@ -3335,7 +3334,7 @@ namespace time.track.logic
 
                 int dayTohours = (((dtAuxHours.Day - 1) * 24) + dtAuxHours.Hour);
                 int minuteH = dtAuxHours.Minute;
-                String str3 = dayTohours + ":";
+                String hoursText = dayTohours + ":";
 
                 if (minuteH < 10)
                 {
@@ -3344,7 +3343,7 @@ namespace time.track.logic
                 departureH = departureH + minuteH;
 
 
-                String hh = (str3).PadLeft(3, '0');
+                String hh = (hoursText).PadLeft(3, '0');
                 departureH = departureH.PadLeft(2, '0');
                 extraHoursToDB = hh + departureH;
             }
