@@ -73,15 +73,15 @@ namespace TimeTrack.Tests
             Assert.Contains("value=\"" + corte + "\" checked=\"checked\"", form);
             Assert.Contains("value=\"" + Administrator + "\" checked=\"checked\"", form);
 
-            portal.Post((Form + "ASPxTextBoxName", "Oficina Norte"), (Form + "ASPxTextBoxCoordinates", "41.1579, -8.6291"), (Form + "ASPxSpinRadius", "120"),
+            portal.Post((Form + "ASPxTextBoxName", "Oficina d'Ouro"), (Form + "ASPxTextBoxCoordinates", "41.1579, -8.6291"), (Form + "ASPxSpinRadius", "120"),
                 (Form + "ddNodesEmployees$TreeDepsEmployees$focus", Administrator), (Form + "ddNodes$TreeDeps$sel", solda), (Form + "ButtonSave", "x"));
             Assert.Contains("alert(\"Zona alterada com sucesso!\");window.location = \"/Zones/ListZones.aspx\"", portal.LastPage);
             DataRow zone = Db.Fill("select * from zones where idZones = @p0", idZones).Rows[0];
-            Assert.Equal("Oficina Norte", zone["name"]);
+            Assert.Equal("Oficina d'Ouro", zone["name"]);
             Assert.Equal(120, zone["radius"]);
             Assert.Equal(Administrator, zone["idEmployees"]);
             Assert.Equal(solda, Db.Scalar("select string_agg(idTaskManagement, ',') from zonesTaskManagement where idZones = @p0", idZones));
-            Assert.Equal(1L, Db.Scalar("select count(*) from systemAudit where textPT like 'Alterou a zona:  Nome: ''Oficina'' para ''Oficina Norte''; Raio (m): ''80'' para ''120'';%'"));
+            Assert.Equal(1L, Db.Scalar("select count(*) from systemAudit where textPT like 'Alterou a zona:  Nome: ''Oficina'' para ''Oficina d''Ouro''; Raio (m): ''80'' para ''120'';%'"));
         }
 
         [Fact]
